@@ -84,7 +84,7 @@ namespace WF2KUtility
             mTcpSocketHoster    = new TcpSocketHoster(0);
             mTUdpSocketHoster   = new TUdpSocketHoster(54321);
             byte[]  tByte       = ascii.GetBytes("LANNOTRA7188E,00\r");
-            mUDPPacketBuffer    = new UDPPacketBuffer(tByte, "255.255.255.255", 57188);
+            mUDPPacketBuffer    = new UDPPacketBuffer(tByte, System.Configuration.ConfigurationManager.AppSettings["SearchAddress"], 57188);
 
             mDataTable.Columns.Add("Name",      typeof(string));
             mDataTable.Columns.Add("Alias",     typeof(string));
@@ -499,7 +499,7 @@ namespace WF2KUtility
         {
            
             TCPSoc.DirectConfig = true;
-                Diagnostic_NetworkConfig = new NetworkConfig("192.168.255.1", DP, TCPSoc);
+                Diagnostic_NetworkConfig = new NetworkConfig(System.Configuration.ConfigurationManager.AppSettings["DirectConfigAddress"], DP, TCPSoc);
                 Diagnostic_NetworkConfig.Text = "NetworkConfig ";
                 Diagnostic_NetworkConfig.ShowDialog();
                 return;
