@@ -329,7 +329,7 @@ namespace WF2KUtility
                                         mCrc16 = new Crc16();
                                         mConfigureData = (ConfigureData)BytesToStruct(rxbuf, mConfigureData.GetType());
                                         mConfigureData_2042 = (ConfigureData_2042)BytesToStruct(rxbuf, mConfigureData_2042.GetType());
-                                        if(mCrc16.Start(rxbuf, 0, Marshal.SizeOf(mConfigureData)) != 0) 
+                                        if(mConfigureData.EIPInputLength != 2 && mCrc16.Start(rxbuf, 0, Marshal.SizeOf(mConfigureData)) != 0) 
                                             Resault = false;
                                         if(mCrc16.Start(rxbuf, 0, Marshal.SizeOf(mConfigureData_2042)) != 0)
                                             Resault = false;                                        

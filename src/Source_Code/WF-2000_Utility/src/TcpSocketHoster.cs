@@ -215,6 +215,7 @@ namespace WF2KUtility
             {
                 tcpSocket.Send(tcpEipEncapsulationPack.SendEncapsulation(EipEncapsulationPack.EncapsulationCommands.SendRRData, REBOOT));
                 tcpSocket.Receive(tcpBuffer);
+                result = true;
             }
             catch (Exception ex2)
             {

@@ -1,0 +1,72 @@
+using System;
+using System.Linq;
+using System.Windows.Forms;
+using Xunit;
+
+namespace WF2KUtility.Tests
+{
+    public class MainFormTests
+    {
+        [Fact]
+        public void StartShowsTheDeviceGridWithItsEightColumns()
+        {
+            Ui.Run(() =>
+            {
+                MainForm main = Ui.Main();
+                DataGridView grid = Ui.Get<DataGridView>(main, "dgvDeviceList");
+                Assert.Equal(new[] { "Name", "Alias", "IP", "Mask", "Gateway", "MAC", "Net ID", "DHCP" },
+                             grid.Columns.Cast<DataGridViewColumn>().Select(c => c.HeaderText));
+                Assert.Equal("Network Scan", Ui.Get<Button>(main, "btnNetworkScan").Text);
+                main.Close();
+            });
+        }
+
+        [Fact]
+        public void NetworkScanListsEveryWFModule()
+        {
+            using (Ui.Modules())
+                Ui.Run(() =>
+                {
+                    MainForm main = Ui.Main();
+                    main.btnNetworkScan_Click(main, EventArgs.Empty);
+                    DataGridView grid = Ui.Get<DataGridView>(main, "dgvDeviceList");
+                    Assert.True(Ui.WaitFor(() => grid.RowCount == 2));
+                    Assert.Equal(new object[] { "WF-2019", "WF7188", "127.0.0.1", "255.255.255.0", "127.0.0.254", "1C:95:5D:00:00:01", "1", "0" },
+                                 grid.Rows[0].Cells.Cast<DataGridViewCell>().Select(c => c.Value));
+                    Assert.Equal("127.0.0.2", grid.Rows[1].Cells[2].Value);
+                    Assert.True(Ui.Get<Button>(main, "btnDiagnostic").Enabled);
+                    main.Close();
+                });
+        }
+
+        [Fact]
+        public void NetworkScanWithNoModuleSaysSo()
+        {
+            Ui.Run(() =>
+            {
+                MainForm main = Ui.Main();
+                main.btnNetworkScan_Click(main, EventArgs.Empty);
+                Assert.Equal("Can not find any modules.", Ui.Message(() => Ui.WaitFor(() => Ui.Get<Button>(main, "btnNetworkScan").Enabled)));
+                Assert.Equal(0, Ui.Get<DataGridView>(main, "dgvDeviceList").RowCount);
+                Assert.False(Ui.Get<Button>(main, "btnDiagnostic").Enabled);
+                main.Close();
+            });
+        }
+
+        [Fact]
+        public void GetSSIDFillsTheComboWithTheNetworksTheModulesSee()
+        {
+            using (Ui.Modules("WF-2019@127.0.0.1", "--networks", "Plant/WPA2/30,Office/OPEN/61"))
+                Ui.Run(() =>
+                {
+                    MainForm main = Ui.Main();
+                    Ui.Click(main, "button1_Click");
+                    ComboBox ssid = Ui.Get<ComboBox>(main, "SSIDList");
+                    Assert.True(Ui.WaitFor(() => ssid.Items.Count > 0));
+                    Assert.Equal(new object[] { "Plant / WPA2 / 30", "Office / OPEN / 61" }, ssid.Items.Cast<object>());
+                    Assert.Equal("Office", Ui.Get<DataGridView>(main, "dgvDeviceList").Rows[0].Cells[1].Value);
+                    main.Close();
+                });
+        }
+    }
+}
