@@ -794,7 +794,7 @@ namespace WF2KUtility
                         (m_bySupportTypeCode[cbxTypeCode.SelectedIndex] == (byte)LANNOTRA_TypeCode.CODE_S_MA_CUR))
                     {
                         PutMeesageToLog("In Single-Ended mode, it doesn't support the current measurement!");
-                        return;
+                        timerReqCmd.Start(); return;
                     }
                 }
                 else
@@ -802,7 +802,7 @@ namespace WF2KUtility
                     if (SelectedCH > 7)
                     {
                         PutMeesageToLog("In Differential mode, this channel doesn't support !");
-                        return;
+                        timerReqCmd.Start(); return;
                     }
                 }
             }
@@ -815,7 +815,7 @@ namespace WF2KUtility
                 SendBufer[2] = 0x00;
                 SendBufer[3] = 0x33;
                 SendBufer[4] = 0x00;
-                SendBufer[5] = 22;
+                SendBufer[5] = 16;
                 SendBufer[6] = 32;
 
                 if (AI_Select_Type == 0x01)
@@ -826,7 +826,7 @@ namespace WF2KUtility
                         (m_bySupportTypeCode[cbxTypeCode.SelectedIndex] == (byte)LANNOTRA_TypeCode.CODE_S_MA_CUR))
                     {
                         PutMeesageToLog("In Single-Ended mode, it doesn't support the current measurement!");
-                        return;
+                        timerReqCmd.Start(); return;
                     }
                     for (int i = 0; i < m_byAITotalCh; i++)
                     {

@@ -37,6 +37,7 @@ namespace WFModuleStandIn
             byte[] ip = address.GetAddressBytes();
             int channels = model == "WF-2017" ? 16 : 10;
             Input = new ushort[channels + (model == "WF-2017" ? 1 : 2)];
+            Holding[62] = 1;                         // CJC enable (a WF-2017's channel 11 type is there too)
             for (int ch = 0; ch < channels; ch++)
             {
                 Input[ch] = ch < ai.Length ? ai[ch] : (ushort)(1000 * (ch + 1));
@@ -47,7 +48,6 @@ namespace WFModuleStandIn
             else
                 Input[10] = 253;                     // CJC temperature x10
             Holding[50] = (ushort)((1 << channels) - 1);
-            Holding[62] = 1;
             Holding[246] = 35;                       // RSSI
             byte[] block = new byte[107];
             block[0] = 1;                            // Net ID
@@ -117,6 +117,7 @@ namespace WFModuleStandIn
         public readonly List<Module> Modules = new List<Module>();
         public readonly List<Network> Networks = new List<Network>();
         readonly List<UdpClient> searchSockets = new List<UdpClient>();
+        readonly List<TcpClient> clients = new List<TcpClient>();
         volatile bool running;
 
         // args: MODEL@ADDRESS ... [--networks SSID/SECU/RSSI,...] [--ai v0,v1,...] [--differential]
@@ -181,6 +182,7 @@ namespace WFModuleStandIn
                     while (running)
                     {
                         TcpClient client = listener.AcceptTcpClient();
+                        lock (clients) clients.Add(client);
                         Run(() =>
                         {
                             using (client)
@@ -205,6 +207,7 @@ namespace WFModuleStandIn
         {
             running = false;
             foreach (UdpClient udp in searchSockets) udp.Close();
+            lock (clients) clients.ForEach(c => c.Close());
             foreach (Module m in Modules)
                 lock (m.Listeners) { m.Listeners.ForEach(l => l.Stop()); m.Listeners.Clear(); }
         }

@@ -73,6 +73,46 @@ namespace WF2KUtility.Tests
             return main;
         }
 
+        // Network Scan, then a click on the row of the module at that address, as a user opens its diagnostic
+        public static void Scan(MainForm main, string select = null)
+        {
+            main.btnNetworkScan_Click(main, EventArgs.Empty);
+            DataGridView grid = Get<DataGridView>(main, "dgvDeviceList");
+            Assert.True(WaitFor(() => grid.RowCount > 0 && Get<Button>(main, "btnNetworkScan").Enabled));
+            if (select != null)
+                grid.CurrentCell = grid.Rows.Cast<DataGridViewRow>().Single(r => (string)r.Cells[2].Value == select).Cells[0];
+        }
+
+        public static void Diagnostic<T>(MainForm main, string ip, Action<T> script) where T : Form
+        {
+            Scan(main, ip);
+            Modal<T>(() => Click(main, "btnDiagnostic_Click"), form =>
+            {
+                ListView channels = Get<ListView>(form, "lvChOverview");
+                Assert.True(WaitFor(() => form.Text.EndsWith("- Connect") && !new[] { "*****", "0.0000" }.Contains(channels.Items[0].SubItems[2].Text)));
+                script(form);
+            });
+        }
+
+        public static string[] Column(Form form, int column)
+        {
+            return Get<ListView>(form, "lvChOverview").Items.Cast<ListViewItem>().Select(i => i.SubItems[column].Text).ToArray();
+        }
+
+        public static void SelectChannel(Form form, int ch)
+        {
+            ListView channels = Get<ListView>(form, "lvChOverview");
+            channels.SelectedIndices.Clear();
+            channels.Items[ch].Selected = true;
+            WaitFor(() => Get<GroupBox>(form, "gbxSelCh").Text.EndsWith("(" + ch + ")"), 2000);
+        }
+
+        // The values the module's holding registers hold
+        public static ushort[] Registers(WFModuleStandIn.Module module, int from, int count)
+        {
+            lock (module) return module.Holding.Skip(from).Take(count).ToArray();
+        }
+
         // Runs open() (which shows a modal form) and, once that form is up, script(form); then closes it
         public static void Modal<T>(Action open, Action<T> script, string typeName = null) where T : Form
         {
