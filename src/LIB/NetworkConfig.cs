@@ -1,5 +1,4 @@
 using System;
-using System.ComponentModel;
 using System.Drawing;
 using System.Net.Sockets;
 using System.Text;
@@ -19,7 +18,6 @@ namespace WF2KUtility
         private DevicePar DP;
         private TCPSocket TCPSoc;
 
-        private IContainer components = null;
         private Label labNetID;
         private Label labDHCP;
         private Label labIP;
@@ -220,15 +218,6 @@ namespace WF2KUtility
         {
             lbLog.Items.Add(DateTime.Now.ToString() + " : " + i_szLog);
             lbLog.SelectedIndex = lbLog.Items.Count - 1;
-        }
-
-        protected override void Dispose(bool disposing)
-        {
-            if (disposing && (components != null))
-            {
-                components.Dispose();
-            }
-            base.Dispose(disposing);
         }
 
         internal static Label AddLabel(Control parent, string text, int x, int y)

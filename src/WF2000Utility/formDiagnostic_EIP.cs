@@ -1,5 +1,4 @@
 using System;
-using System.ComponentModel;
 using System.Drawing;
 using System.Net;
 using System.Windows.Forms;
@@ -16,7 +15,6 @@ namespace WF2KUtility
 
         private string _ipAddress;
 
-        private IContainer components = null;
         private TextBox txtDate;
         private TextBox txtSerialNumber;
         private TextBox txtMAC;
@@ -150,15 +148,6 @@ namespace WF2KUtility
         {
             lbLog.Items.Add(DateTime.Now.ToString() + " : " + i_szLog);
             lbLog.SelectedIndex = lbLog.Items.Count - 1;
-        }
-
-        protected override void Dispose(bool disposing)
-        {
-            if (disposing && (components != null))
-            {
-                components.Dispose();
-            }
-            base.Dispose(disposing);
         }
 
         private T AddRow<T>(string text, T ctl, int column, int row) where T : Control

@@ -1,5 +1,4 @@
 using System;
-using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 
@@ -7,7 +6,6 @@ namespace WF2KUtility
 {
     public class About : Form
     {
-        private IContainer components = null;
         private Label labName;
         private Label labVersion;
         private Button btnOK;
@@ -17,15 +15,6 @@ namespace WF2KUtility
             InitializeComponent();
             labVersion.Text = "Version " + UtInfo.MajorVersion + "." + UtInfo.MinorVersion + "." + UtInfo.FirstRevision + "." + UtInfo.SecondRevision
                 + " (Build " + UtInfo.BuildVersion + ")";
-        }
-
-        protected override void Dispose(bool disposing)
-        {
-            if (disposing && (components != null))
-            {
-                components.Dispose();
-            }
-            base.Dispose(disposing);
         }
 
         private void InitializeComponent()
