@@ -28,6 +28,7 @@ namespace WFModuleStandIn
         public readonly ushort[] Input;
         public byte[] ConfigureData;                 // EIP modules: the configure data with its CRC
         public int Saves, Reboots;
+        public bool Locked;                          // a locked module refuses every write (exception 4)
         internal readonly List<TcpListener> Listeners = new List<TcpListener>();
 
         public Module(string model, IPAddress address, ushort[] ai, bool differential)
@@ -76,7 +77,7 @@ namespace WFModuleStandIn
         public string SearchReply()
         {
             string mac = string.Join(":", Enumerable.Range(14, 6).Select(i => Block(i).ToString("X2")));
-            return "LANNOTRA7188E,80,NAME=" + Model + ",ALIAS=WF7188,LOCK=0,DHCP=" + Block(1) + ",IP=" + Dotted(2)
+            return "LANNOTRA7188E,80,NAME=" + Model + ",ALIAS=WF7188,LOCK=" + (Locked ? 1 : 0) + ",DHCP=" + Block(1) + ",IP=" + Dotted(2)
                 + ",MASK=" + Dotted(10) + ",GATEWAY=" + Dotted(6) + ",MAC=" + mac + ",MBID=" + Block(0) + "\r\n";
         }
 
@@ -120,11 +121,11 @@ namespace WFModuleStandIn
         readonly List<TcpClient> clients = new List<TcpClient>();
         volatile bool running;
 
-        // args: MODEL@ADDRESS ... [--networks SSID/SECU/RSSI,...] [--ai v0,v1,...] [--differential]
+        // args: MODEL@ADDRESS ... [--networks SSID/SECU/RSSI,...] [--ai v0,v1,...] [--differential] [--locked]
         public StandIn(string[] args)
         {
             ushort[] ai = new ushort[0];
-            bool differential = false;
+            bool differential = false, locked = false;
             List<string> modules = new List<string>();
             for (int i = 0; i < args.Length; i++)
             {
@@ -135,6 +136,8 @@ namespace WFModuleStandIn
                     ai = args[++i].Split(',').Select(v => ushort.Parse(v)).ToArray();
                 else if (args[i] == "--differential")
                     differential = true;
+                else if (args[i] == "--locked")
+                    locked = true;
                 else
                     modules.Add(args[i]);
             }
@@ -150,7 +153,7 @@ namespace WFModuleStandIn
                 IPAddress address = IPAddress.Parse(p[1]);
                 if (!IPAddress.IsLoopback(address))
                     throw new ArgumentException(p[1] + " is not a loopback address");
-                Modules.Add(new Module(p[0], address, ai, differential));
+                Modules.Add(new Module(p[0], address, ai, differential) { Locked = locked });
             }
         }
 
@@ -263,6 +266,8 @@ namespace WFModuleStandIn
                         pdu = new byte[] { (byte)(fc | 0x80), 3 };
                     else if (addr + qty > table.Length)
                         pdu = new byte[] { (byte)(fc | 0x80), 2 };
+                    else if (fc == 16 && m.Locked)
+                        pdu = new byte[] { (byte)(fc | 0x80), 4 };
                     else if (fc == 16)
                     {
                         for (int i = 0; i < qty; i++)
