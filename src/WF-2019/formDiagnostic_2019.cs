@@ -1375,7 +1375,7 @@ namespace WF2KUtility
                     try
                     {
                         TCPSoc.TcpSocket.Receive(TCPSoc.ReceiveBufer);
-                        if (TCPSoc.ReceiveBufer[6] != DP.NetID[0] && TCPSoc.ReceiveBufer[7] != 16)
+                        if (TCPSoc.ReceiveBufer[6] != DP.NetID[0] || TCPSoc.ReceiveBufer[7] != 16)
                         {
                             PutMeesageToLog("Configuration Error !");
                         }
@@ -1457,7 +1457,7 @@ namespace WF2KUtility
             try
             {
                 TCPSoc.TcpSocket.Receive(TCPSoc.ReceiveBufer);
-                if (TCPSoc.ReceiveBufer[6] != DP.NetID[0] && TCPSoc.ReceiveBufer[7] != 16)
+                if (TCPSoc.ReceiveBufer[6] != DP.NetID[0] || TCPSoc.ReceiveBufer[7] != 16)
                 {
                     PutMeesageToLog("Configuration Error !");
                 }
@@ -1539,7 +1539,7 @@ namespace WF2KUtility
                     try
                     {
                         TCPSoc.TcpSocket.Receive(TCPSoc.ReceiveBufer);
-                        if (TCPSoc.ReceiveBufer[6] != DP.NetID[0] && TCPSoc.ReceiveBufer[7] != 16)
+                        if (TCPSoc.ReceiveBufer[6] != DP.NetID[0] || TCPSoc.ReceiveBufer[7] != 16)
                         {
                             PutMeesageToLog(string.Format("Set CJC CH {0} Offset Error !",SelectedCH));
                         }
@@ -1622,7 +1622,7 @@ namespace WF2KUtility
                     try
                     {
                         TCPSoc.TcpSocket.Receive(TCPSoc.ReceiveBufer);
-                        if (TCPSoc.ReceiveBufer[6] != DP.NetID[0] && TCPSoc.ReceiveBufer[7] != 16)
+                        if (TCPSoc.ReceiveBufer[6] != DP.NetID[0] || TCPSoc.ReceiveBufer[7] != 16)
                         {
                             PutMeesageToLog("Set CJC enable failure !");
                         }
@@ -1689,7 +1689,7 @@ namespace WF2KUtility
                     try
                     {
                         TCPSoc.TcpSocket.Receive(TCPSoc.ReceiveBufer);
-                        if (TCPSoc.ReceiveBufer[6] != DP.NetID[0] && TCPSoc.ReceiveBufer[7] != 16)
+                        if (TCPSoc.ReceiveBufer[6] != DP.NetID[0] || TCPSoc.ReceiveBufer[7] != 16)
                         {
                             PutMeesageToLog("Set CJC offset failure !");
                         }
@@ -1772,7 +1772,7 @@ namespace WF2KUtility
                     try
                     {
                         TCPSoc.TcpSocket.Receive(TCPSoc.ReceiveBufer);
-                        if (TCPSoc.ReceiveBufer[6] != DP.NetID[0] && TCPSoc.ReceiveBufer[7] != 16)
+                        if (TCPSoc.ReceiveBufer[6] != DP.NetID[0] || TCPSoc.ReceiveBufer[7] != 16)
                         {
                             PutMeesageToLog("Device Setting Error !");
                         }
@@ -1901,7 +1901,7 @@ namespace WF2KUtility
                     try
                     {
                         TCPSoc.TcpSocket.Receive(TCPSoc.ReceiveBufer);
-                        if (TCPSoc.ReceiveBufer[6] != DP.NetID[0] && TCPSoc.ReceiveBufer[7] != 3)
+                        if (TCPSoc.ReceiveBufer[6] != DP.NetID[0] || TCPSoc.ReceiveBufer[7] != 3)
                         {
                             PutMeesageToLog("Get RSSI Error !");
                         }

@@ -92,6 +92,24 @@ namespace WF2KUtility.Tests
         }
 
         [Fact]
+        public void WF2019ReportsEverySettingALockedModuleRefusesAndKeepsTheModulesType()
+        {
+            With(new[] { "WF-2019@127.0.0.1", "--locked" }, (main, s) => Ui.Diagnostic<formDiagnostic_2019>(main, "127.0.0.1", form =>
+            {
+                Ui.SelectChannel(form, 3);
+                Select(form, 0x0E);
+                Ui.Click(form, "btnSetType_Click");
+                Ui.Click(form, "btnSetChCJCOffset_Click");
+                Ui.Click(form, "btnSetCJCOffset_Click");
+                Ui.Click(form, "btnSetDeviceSetting_Click");
+                string log = Ui.Log(form);
+                foreach (string error in new[] { "Configuration Error !", "Set CJC CH 3 Offset Error !", "Set CJC enable failure !", "Set CJC offset failure !", "Device Setting Error !" })
+                    Assert.Contains(error, log);
+                Assert.False(Ui.WaitFor(() => Ui.Column(form, 1)[3] != "-10 ~ +10 V", 1500));
+            }));
+        }
+
+        [Fact]
         public void WF2019DeviceSettingIsHeldByTheModuleAndShownAgainOnReopen()
         {
             With(new[] { "WF-2019@127.0.0.1" }, (main, s) =>
