@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using Xunit;
 
@@ -47,8 +48,13 @@ namespace WF2KUtility.Tests
                 MainForm main = Ui.Main();
                 main.btnNetworkScan_Click(main, EventArgs.Empty);
                 Assert.Equal("Can not find any modules.", Ui.Message(() => Ui.WaitFor(() => Ui.Get<Button>(main, "btnNetworkScan").Enabled)));
-                Assert.Equal(0, Ui.Get<DataGridView>(main, "dgvDeviceList").RowCount);
+                DataGridView grid = Ui.Get<DataGridView>(main, "dgvDeviceList");
+                Assert.Equal(0, grid.RowCount);
                 Assert.False(Ui.Get<Button>(main, "btnDiagnostic").Enabled);
+                // a click on a column header of the empty grid, with no current row, opens nothing
+                typeof(MainForm).GetMethod("dgvDeviceList_CellMouseClick", BindingFlags.Instance | BindingFlags.NonPublic)
+                    .Invoke(main, new object[] { grid, new DataGridViewCellMouseEventArgs(0, -1, 5, 5, new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0)) });
+                Assert.Single(Application.OpenForms.Cast<Form>());
                 main.Close();
             });
         }

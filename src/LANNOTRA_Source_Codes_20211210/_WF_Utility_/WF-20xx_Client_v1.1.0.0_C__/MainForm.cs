@@ -216,7 +216,7 @@ namespace WF2KUtility
         private void btnDiagnostic_Click(object sender,EventArgs e)
         {
             ASCIIEncoding ascii = new ASCIIEncoding();
-            if (TcpSocketHoster.IsIPConflict == false)
+            if (TcpSocketHoster.IsIPConflict == false && dgvDeviceList.CurrentRow != null)
             {
                 if (dgvDeviceList.CurrentRow.Cells[0].Value.ToString().Equals("EIP_2042"))
                 {
