@@ -51,6 +51,9 @@ namespace WF2KUtility.Tests
             EipEncapsulationPack pack = Pack(4);
             Assert.True(pack.ReceiveEncapsulation(GetReply(pack)));
             Assert.Equal(new byte[] { 127, 0, 0, 9 }, pack.mConfigureData.IPAddress);
+            byte[] followed = GetReply(pack);
+            followed[followed.Length - 64] = 0x55;       // what follows the reply is not the 2042's longer data
+            Assert.True(pack.ReceiveEncapsulation(followed));
             Assert.False(pack.ReceiveEncapsulation(GetReply(pack, cip => cip[20] ^= 0x01)));
         }
 

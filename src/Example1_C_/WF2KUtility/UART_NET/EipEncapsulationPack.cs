@@ -331,7 +331,7 @@ namespace WF2KUtility
                                         mConfigureData_2042 = (ConfigureData_2042)BytesToStruct(rxbuf, mConfigureData_2042.GetType());
                                         if(mConfigureData.EIPInputLength != 2 && mCrc16.Start(rxbuf, 0, Marshal.SizeOf(mConfigureData)) != 0) 
                                             Resault = false;
-                                        if(mCrc16.Start(rxbuf, 0, Marshal.SizeOf(mConfigureData_2042)) != 0)
+                                        if(mConfigureData.EIPInputLength == 2 && mCrc16.Start(rxbuf, 0, Marshal.SizeOf(mConfigureData_2042)) != 0)
                                             Resault = false;                                        
                                         break;
                                     default:
