@@ -1284,7 +1284,7 @@ namespace WF2KUtility
             {
                 try
                 {
-                    ThreadUI(string.Format("{0:N}", (CJC_Value[0] * 256 + CJC_Value[1]) / 10f), txtCJCTemp);
+                    ThreadUI(string.Format("{0:N}", (short)(CJC_Value[0] * 256 + CJC_Value[1]) / 10f), txtCJCTemp);
                 }
                 catch (Exception)
                 {

@@ -47,6 +47,8 @@ namespace WF2KUtility.Tests
                 Assert.Equal("0.3052", Ui.Column(form, 2)[0]);
                 Assert.Equal("3.0519", Ui.Column(form, 2)[9]);
                 Assert.True(Ui.WaitFor(() => Ui.Get<TextBox>(form, "txtCJCTemp").Text == "25.30"));
+                lock (module) module.Input[10] = unchecked((ushort)-52);
+                Assert.True(Ui.WaitFor(() => Ui.Get<TextBox>(form, "txtCJCTemp").Text == "-5.20"));
                 Ui.Get<CheckBox>(form, "chbxShowHex").Checked = true;
                 Assert.True(Ui.WaitFor(() => Ui.Column(form, 2)[0] == "0x3E8"));
                 Ui.Get<NumericUpDown>(form, "numPollInterval").Value = 500;
