@@ -267,7 +267,7 @@ namespace WF2KUtility
                 case (ushort)EncapsulationCommands.RegisterSession: //----------------            
                     //Get Session Command Specific Data
                     mSessionCommandSpecificData = (SessionCommandSpecificData)BytesToStruct(rxbuf, mSessionCommandSpecificData.GetType());      
-                    if( (mEncapsulationHeader.Command == 101) && (mEncapsulationHeader.Length ==  4) &&
+                    if( (mEncapsulationHeader.Command == (ushort)EncapsulationCommands.RegisterSession) && (mEncapsulationHeader.Length ==  4) &&
                         (mEncapsulationHeader.Status == 0) && (mEncapsulationHeader.SenderContext == 0) &&
                         (mEncapsulationHeader.Options == 0) && (mSessionCommandSpecificData.ProtocolVersion == 001) &&
                         (mSessionCommandSpecificData.OptionFlags == 0) )
@@ -286,7 +286,7 @@ namespace WF2KUtility
                     Data = new Byte[mListIdentityData.NameLength];
                     Buffer.BlockCopy(rxbuf, 0, Data, 0, mListIdentityData.NameLength);
                     rxbuf = Separate(rxbuf, mListIdentityData.NameLength);
-                    if( (mEncapsulationHeader.Command != 99)
+                    if( (mEncapsulationHeader.Command != (ushort)EncapsulationCommands.ListIdentity)
                         || (mEncapsulationHeader.SessionHandle != 0)
                         || (mEncapsulationHeader.Status != 0)
                         || (mEncapsulationHeader.SenderContext != 0)
@@ -299,7 +299,7 @@ namespace WF2KUtility
                     // Get Command Specific Data
                     mCommandSpecificData = (CommandSpecificData)BytesToStruct(rxbuf, mCommandSpecificData.GetType()); 
                     rxbuf = Separate(rxbuf, Marshal.SizeOf(mCommandSpecificData));
-                    if( (mEncapsulationHeader.Command == 111) && (mEncapsulationHeader.SessionHandle == mSessionHandle) && 
+                    if( (mEncapsulationHeader.Command == (ushort)EncapsulationCommands.SendRRData) && (mEncapsulationHeader.SessionHandle == mSessionHandle) && 
                         (mEncapsulationHeader.Status == 0)  && (mEncapsulationHeader.SenderContext == mSenderContext) &&                        
                         (mEncapsulationHeader.Options == 0) && (mCommandSpecificData.InterfaceHandle == 0) && 
                         (mCommandSpecificData.Timeout == 0))
@@ -470,7 +470,7 @@ namespace WF2KUtility
             switch(command)
             {
                 case EncapsulationCommands.Nop: //- ? -------------
-                    mEncapsulationHeader.Command = 0x00;                    
+                    mEncapsulationHeader.Command = (ushort)EncapsulationCommands.Nop;                    
                     mEncapsulationHeader.Length = 0x0000;                    
                     mEncapsulationHeader.SessionHandle = 0;                 
                     mEncapsulationHeader.Status = 0;                        
@@ -479,7 +479,7 @@ namespace WF2KUtility
                     mSendMsgBufer = StructToBytes(mEncapsulationHeader);
                     break;
                 case EncapsulationCommands.ListIdentity: //---------------
-                    mEncapsulationHeader.Command = 0x63;                    
+                    mEncapsulationHeader.Command = (ushort)EncapsulationCommands.ListIdentity;                    
                     mEncapsulationHeader.Length = 0x0000;                   
                     mEncapsulationHeader.SessionHandle = 0;                 
                     mEncapsulationHeader.Status = 0;                      
@@ -490,7 +490,7 @@ namespace WF2KUtility
                 case EncapsulationCommands.RegisterSession: //------------------
                     mSessionCommandSpecificData.ProtocolVersion = 0x0001;
                     mSessionCommandSpecificData.OptionFlags = 0x0000;
-                    mEncapsulationHeader.Command = 0x65;                    
+                    mEncapsulationHeader.Command = (ushort)EncapsulationCommands.RegisterSession;                    
                     mEncapsulationHeader.Length = 0x0004;                   
                     mEncapsulationHeader.SessionHandle = 0;             
                     mEncapsulationHeader.Status = 0;                       
@@ -499,7 +499,7 @@ namespace WF2KUtility
                     mSendMsgBufer = Combine(mEncapsulationHeader, mSessionCommandSpecificData);
                     break;
                 case EncapsulationCommands.UnRegisterSession: //-  ? ------------
-                    mEncapsulationHeader.Command = 0x66;                    
+                    mEncapsulationHeader.Command = (ushort)EncapsulationCommands.UnRegisterSession;                    
                     mEncapsulationHeader.Length = 0x0000;                   
                     mEncapsulationHeader.SessionHandle = mSessionHandle;    
                     mEncapsulationHeader.Status = 0;                        
@@ -512,7 +512,7 @@ namespace WF2KUtility
                     mDataCommonPacketFormat.Length = 0x0008; 
                     switch(data[0])
                     {
-                        case (byte)0x32:
+                        case 0x32:
                             mSendMsgBufer = Combine(mDataCommonPacketFormat, data);
                             break;
                         case 0x33:
@@ -547,7 +547,7 @@ namespace WF2KUtility
                     mCommandSpecificData.InterfaceHandle = 0x00000000;    
                     mCommandSpecificData.Timeout = 0x400;              
                     mSendMsgBufer = Combine(mCommandSpecificData, mSendMsgBufer);
-                    mEncapsulationHeader.Command = 0x6f;                    
+                    mEncapsulationHeader.Command = (ushort)EncapsulationCommands.SendRRData;                    
                     mEncapsulationHeader.Length = (ushort)mSendMsgBufer.Length;                   
                     mEncapsulationHeader.SessionHandle = mSessionHandle;
                     mEncapsulationHeader.Status = 0x00000000;               
@@ -559,7 +559,7 @@ namespace WF2KUtility
                     mCommandSpecificData.InterfaceHandle = 0x00000000;    
                     mCommandSpecificData.Timeout = 0x400;   	    
                     mSendMsgBufer = Combine(mCommandSpecificData, data);
-                    mEncapsulationHeader.Command = 0x70;                    
+                    mEncapsulationHeader.Command = (ushort)EncapsulationCommands.SendUnitData;                    
                     mEncapsulationHeader.Length = (ushort)mSendMsgBufer.Length;                    
                     mEncapsulationHeader.SessionHandle = mSessionHandle;    
                     mEncapsulationHeader.Status = 0x00000000;               
