@@ -59,7 +59,7 @@ namespace WF2KUtility
             }
             catch (SocketException exc)
             {
-                if (exc.ErrorCode != 10035)    // if it is not a BlockingOperationInProgress, then rethrow the exception. 
+                if (exc.ErrorCode != (int)SocketError.WouldBlock)    // if it is not a BlockingOperationInProgress, then rethrow the exception. 
                 {
                     socket.Close();
                     throw;

@@ -31,17 +31,17 @@ namespace WF2KUtility
 
         public bool TcpGetConfigureDat(uint ip)
         {
-            TcpSocketHoster.IsIPConflict = false;
+            IsIPConflict = false;
             bool result = false;
             IPEndPoint ip_endpoint = new IPEndPoint(ip, 502);
             try
             {
-                tcpSocket = TcpSocketHoster.ConnectToserver(ip_endpoint, 100);
+                tcpSocket = ConnectToserver(ip_endpoint, 100);
             }
             catch (Exception ex)
             {
                 MessageBox.Show(ex.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
-                TcpSocketHoster.IsIPConflict = true;
+                IsIPConflict = true;
                 return false;
             }
             tcpEipEncapsulationPack = new EipEncapsulationPack();
@@ -52,9 +52,9 @@ namespace WF2KUtility
                 tcpSocket.Send(tcpEipEncapsulationPack.SendEncapsulation(EipEncapsulationPack.EncapsulationCommands.RegisterSession, null));
                 tcpSocket.Receive(tcpBuffer);
             }
-            catch (Exception ex2)
+            catch (Exception ex)
             {
-                MessageBox.Show(ex2.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                MessageBox.Show(ex.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 registerSent = false;
             }
             if (registerSent && tcpEipEncapsulationPack.ReceiveEncapsulation(tcpBuffer))
@@ -65,9 +65,9 @@ namespace WF2KUtility
                     tcpSocket.Send(tcpEipEncapsulationPack.SendEncapsulation(EipEncapsulationPack.EncapsulationCommands.SendRRData, GET_CONFIGURE));
                     tcpSocket.Receive(tcpBuffer);
                 }
-                catch (Exception ex3)
+                catch (Exception ex)
                 {
-                    MessageBox.Show(ex3.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                    MessageBox.Show(ex.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                     requestSent = false;
                 }
                 if (requestSent)
@@ -80,9 +80,9 @@ namespace WF2KUtility
                     {
                         tcpSocket.Send(tcpEipEncapsulationPack.SendEncapsulation(EipEncapsulationPack.EncapsulationCommands.UnRegisterSession, null));
                     }
-                    catch (Exception ex4)
+                    catch (Exception ex)
                     {
-                        MessageBox.Show(ex4.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                        MessageBox.Show(ex.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                         result = false;
                     }
                 }
@@ -93,9 +93,9 @@ namespace WF2KUtility
                 tcpSocket.Disconnect(false);
                 tcpSocket.Close();
             }
-            catch (Exception ex5)
+            catch (Exception ex)
             {
-                MessageBox.Show(ex5.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                MessageBox.Show(ex.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
             }
             return result;
         }
@@ -106,7 +106,7 @@ namespace WF2KUtility
             IPEndPoint ip_endpoint = new IPEndPoint(ip, 44818);
             try
             {
-                tcpSocket = TcpSocketHoster.ConnectToserver(ip_endpoint, 100);
+                tcpSocket = ConnectToserver(ip_endpoint, 100);
             }
             catch (Exception ex)
             {
@@ -120,9 +120,9 @@ namespace WF2KUtility
                 tcpSocket.Send(tcpEipEncapsulationPack.SendEncapsulation(EipEncapsulationPack.EncapsulationCommands.RegisterSession, null));
                 tcpSocket.Receive(tcpBuffer);
             }
-            catch (Exception ex2)
+            catch (Exception ex)
             {
-                MessageBox.Show(ex2.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                MessageBox.Show(ex.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 registerSent = false;
             }
             if (registerSent && tcpEipEncapsulationPack.ReceiveEncapsulation(tcpBuffer))
@@ -133,9 +133,9 @@ namespace WF2KUtility
                     tcpSocket.Send(tcpEipEncapsulationPack.SendEncapsulation(EipEncapsulationPack.EncapsulationCommands.SendRRData, SET_CONFIGURE));
                     tcpSocket.Receive(tcpBuffer);
                 }
-                catch (Exception ex3)
+                catch (Exception ex)
                 {
-                    MessageBox.Show(ex3.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                    MessageBox.Show(ex.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                     requestSent = false;
                 }
                 if (requestSent)
@@ -148,9 +148,9 @@ namespace WF2KUtility
                     {
                         tcpSocket.Send(tcpEipEncapsulationPack.SendEncapsulation(EipEncapsulationPack.EncapsulationCommands.UnRegisterSession, null));
                     }
-                    catch (Exception ex4)
+                    catch (Exception ex)
                     {
-                        MessageBox.Show(ex4.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                        MessageBox.Show(ex.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                         result = false;
                     }
                 }
@@ -161,9 +161,9 @@ namespace WF2KUtility
                 tcpSocket.Disconnect(false);
                 tcpSocket.Close();
             }
-            catch (Exception ex5)
+            catch (Exception ex)
             {
-                MessageBox.Show(ex5.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                MessageBox.Show(ex.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
             }
             return result;
         }
@@ -172,16 +172,14 @@ namespace WF2KUtility
         {
             Socket socket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
             socket.ReceiveTimeout = 1000;
-            Socket result;
             try
             {
                 socket.Blocking = false;
                 socket.Connect(endPoint);
-                result = socket;
             }
             catch (SocketException ex)
             {
-                if (ex.ErrorCode != 10035)
+                if (ex.ErrorCode != (int)SocketError.WouldBlock)
                 {
                     socket.Close();
                     throw;
@@ -195,7 +193,7 @@ namespace WF2KUtility
                 socket.Blocking = true;
                 return socket;
             }
-            return result;
+            return socket;
         }
 
         public bool TcpReboot(uint ip)
@@ -204,7 +202,7 @@ namespace WF2KUtility
             IPEndPoint ip_endpoint = new IPEndPoint(ip, 44818);
             try
             {
-                tcpSocket = TcpSocketHoster.ConnectToserver(ip_endpoint, 100);
+                tcpSocket = ConnectToserver(ip_endpoint, 100);
             }
             catch (Exception ex)
             {
@@ -217,9 +215,9 @@ namespace WF2KUtility
                 tcpSocket.Receive(tcpBuffer);
                 result = true;
             }
-            catch (Exception ex2)
+            catch (Exception ex)
             {
-                MessageBox.Show(ex2.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                MessageBox.Show(ex.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
             }
             return result;
         }
