@@ -173,7 +173,6 @@ namespace WF2KUtility
                      if (ReceiveUDPSearch(Buffer[i]) == 1)
                      {
                          srhBuffer[mDataTable.Rows.Count] = Buffer[i];
-                         ASCIIEncoding ascii = new ASCIIEncoding();
 
                          mDataTable.Rows.Add(new Object[]
                                                 { 
@@ -215,7 +214,6 @@ namespace WF2KUtility
 
         private void btnDiagnostic_Click(object sender,EventArgs e)
         {
-            ASCIIEncoding ascii = new ASCIIEncoding();
             if (TcpSocketHoster.IsIPConflict == false && dgvDeviceList.CurrentRow != null)
             {
                 if (dgvDeviceList.CurrentRow.Cells[0].Value.ToString().Equals("EIP_2042"))
@@ -289,12 +287,12 @@ namespace WF2KUtility
                     //Set MAC Address
                     strdot = dgvDeviceList.CurrentRow.Cells[5].Value.ToString();
                     Ipdot = strdot.Split(new string[] { ":" }, StringSplitOptions.RemoveEmptyEntries);
-                    DP.MACaddr[0] = (byte)(Byte.Parse(Ipdot[0], System.Globalization.NumberStyles.HexNumber));
-                    DP.MACaddr[1] = (byte)(Byte.Parse(Ipdot[1], System.Globalization.NumberStyles.HexNumber));
-                    DP.MACaddr[2] = (byte)(Byte.Parse(Ipdot[2], System.Globalization.NumberStyles.HexNumber));
-                    DP.MACaddr[3] = (byte)(Byte.Parse(Ipdot[3], System.Globalization.NumberStyles.HexNumber));
-                    DP.MACaddr[4] = (byte)(Byte.Parse(Ipdot[4], System.Globalization.NumberStyles.HexNumber));
-                    DP.MACaddr[5] = (byte)(Byte.Parse(Ipdot[5], System.Globalization.NumberStyles.HexNumber));
+                    DP.MACaddr[0] = Byte.Parse(Ipdot[0], System.Globalization.NumberStyles.HexNumber);
+                    DP.MACaddr[1] = Byte.Parse(Ipdot[1], System.Globalization.NumberStyles.HexNumber);
+                    DP.MACaddr[2] = Byte.Parse(Ipdot[2], System.Globalization.NumberStyles.HexNumber);
+                    DP.MACaddr[3] = Byte.Parse(Ipdot[3], System.Globalization.NumberStyles.HexNumber);
+                    DP.MACaddr[4] = Byte.Parse(Ipdot[4], System.Globalization.NumberStyles.HexNumber);
+                    DP.MACaddr[5] = Byte.Parse(Ipdot[5], System.Globalization.NumberStyles.HexNumber);
 
                     Diagnostic_2019 = new formDiagnostic_2019(dgvDeviceList.CurrentRow.Cells[2].Value.ToString(), DP, TCPSoc);
                     Diagnostic_2019.Text = "WF-2019 Diagnostic (" + dgvDeviceList.CurrentRow.Cells[2].Value.ToString() + ")";
@@ -342,12 +340,12 @@ namespace WF2KUtility
                     //Set MAC Address
                     strdot = dgvDeviceList.CurrentRow.Cells[5].Value.ToString();
                     Ipdot = strdot.Split(new string[] { ":" }, StringSplitOptions.RemoveEmptyEntries);
-                    DP.MACaddr[0] = (byte)(Byte.Parse(Ipdot[0], System.Globalization.NumberStyles.HexNumber));
-                    DP.MACaddr[1] = (byte)(Byte.Parse(Ipdot[1], System.Globalization.NumberStyles.HexNumber));
-                    DP.MACaddr[2] = (byte)(Byte.Parse(Ipdot[2], System.Globalization.NumberStyles.HexNumber));
-                    DP.MACaddr[3] = (byte)(Byte.Parse(Ipdot[3], System.Globalization.NumberStyles.HexNumber));
-                    DP.MACaddr[4] = (byte)(Byte.Parse(Ipdot[4], System.Globalization.NumberStyles.HexNumber));
-                    DP.MACaddr[5] = (byte)(Byte.Parse(Ipdot[5], System.Globalization.NumberStyles.HexNumber));
+                    DP.MACaddr[0] = Byte.Parse(Ipdot[0], System.Globalization.NumberStyles.HexNumber);
+                    DP.MACaddr[1] = Byte.Parse(Ipdot[1], System.Globalization.NumberStyles.HexNumber);
+                    DP.MACaddr[2] = Byte.Parse(Ipdot[2], System.Globalization.NumberStyles.HexNumber);
+                    DP.MACaddr[3] = Byte.Parse(Ipdot[3], System.Globalization.NumberStyles.HexNumber);
+                    DP.MACaddr[4] = Byte.Parse(Ipdot[4], System.Globalization.NumberStyles.HexNumber);
+                    DP.MACaddr[5] = Byte.Parse(Ipdot[5], System.Globalization.NumberStyles.HexNumber);
 
                     Diagnostic_2017 = new formDiagnostic_2017(dgvDeviceList.CurrentRow.Cells[2].Value.ToString(), DP, TCPSoc);
                     Diagnostic_2017.Text = "WF-2017 Diagnostic (" + dgvDeviceList.CurrentRow.Cells[2].Value.ToString() + ")";
@@ -449,7 +447,6 @@ namespace WF2KUtility
             }
             else
             {
-                strMsg = System.Text.Encoding.ASCII.GetString(rxbuf); ;
                 bstrarr = strMsg.Split(new string[] { "SSIDNum=" }, StringSplitOptions.RemoveEmptyEntries);
                 boardstr = bstrarr[0];
                 if (boardstr == "LANNOTRA7188E,60,")

@@ -39,8 +39,7 @@ namespace WF2KUtility
 
        public short BAToInt16(byte[] bytes, int index)
        {
-           short num = BitConverter.ToInt16(bytes, index);
-           return num;
+           return BitConverter.ToInt16(bytes, index);
        }
     }
 }

@@ -71,9 +71,9 @@ namespace WF2KUtility
             {
                 string locactionEflash = Application.StartupPath+"\\eflash.exe";
                 ProcessStartInfo psi = new ProcessStartInfo(locactionEflash);
-                psi.Arguments = "-i " + tbIP0.Text.ToString() + "." + tbIP1.Text.ToString() + "." + tbIP2.Text.ToString() + "." + tbIP3.Text.ToString() +
-                    " -m " + tbMAC0.Text.ToString() + "." + tbMAC1.Text.ToString() + "." + tbMAC2.Text.ToString() + "." + tbMAC3.Text.ToString() + "." + tbMAC4.Text.ToString() + "." + tbMAC5.Text.ToString() +
-                    " \"" + tbFileDialog.Text.ToString() + "\"";
+                psi.Arguments = "-i " + tbIP0.Text + "." + tbIP1.Text + "." + tbIP2.Text + "." + tbIP3.Text +
+                    " -m " + tbMAC0.Text + "." + tbMAC1.Text + "." + tbMAC2.Text + "." + tbMAC3.Text + "." + tbMAC4.Text + "." + tbMAC5.Text +
+                    " \"" + tbFileDialog.Text + "\"";
                 using (Process cmd = new Process())
                 {
                     cmd.StartInfo = psi;
