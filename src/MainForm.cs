@@ -77,7 +77,7 @@ namespace WF2KUtility
         {
         }
 
-        private void Form1_Load(object sender, EventArgs e)
+        private void MainForm_Load(object sender, EventArgs e)
         {
             ASCIIEncoding ascii = new ASCIIEncoding();
 

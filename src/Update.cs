@@ -55,7 +55,7 @@ namespace WF2KUtility
             tbMAC5.MaxLength = 2;   //MAC 2자로 고정.
         }
 
-        private void Programmer_Load(object sender, EventArgs e)
+        private void Update_Load(object sender, EventArgs e)
         {
             tbMAC0.Text = mMainForm.mTcpSocketHoster.tcpEipEncapsulationPack.mConfigureData.Mac[0].ToString("X2");
             tbMAC1.Text = mMainForm.mTcpSocketHoster.tcpEipEncapsulationPack.mConfigureData.Mac[1].ToString("X2");
@@ -608,7 +608,7 @@ namespace WF2KUtility
             this.Name = "Update";
             this.StartPosition = FormStartPosition.CenterScreen;
             this.Text = "Firmware Download";
-            this.Load += new EventHandler(this.Programmer_Load);
+            this.Load += new EventHandler(this.Update_Load);
             this.ResumeLayout(false);
             this.PerformLayout();
         }
