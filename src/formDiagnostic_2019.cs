@@ -15,7 +15,7 @@ namespace WF2KUtility
 
         private static byte m_byAITotalCh           = 10; // 10 AI Channels
         private bool[] m_byAIChEnable               = new bool[m_byAITotalCh];
-        private string[] szType                     = new string[10];
+        private string[] szType                     = new string[m_byAITotalCh];
 
         string _ipAddress;
         DevicePar DP;
@@ -773,7 +773,7 @@ namespace WF2KUtility
             m_byAIChTypeCode = new byte[m_byAITotalCh];
             RSSI = new PictureBox[4];
             PubFun = new PublicFun();
-            AI_Value = new byte[10, 2];
+            AI_Value = new byte[m_byAITotalCh, 2];
             CJC_Value = new byte[2];
             BK_Value = new byte[2];
 
@@ -791,7 +791,7 @@ namespace WF2KUtility
 
             /* AI */
             for (byIdx = 0; byIdx < m_byAITotalCh; byIdx++)
-                m_byAIChTypeCode[byIdx] = 8;
+                m_byAIChTypeCode[byIdx] = (byte)LANNOTRA_TypeCode.CODE_DF_70_V;
             SetListViewColumns(ref this.lvChOverview, DataAreaColumnNames);
             byValue = new byte[byCount];
             szItem = new string[byCount];
@@ -825,7 +825,7 @@ namespace WF2KUtility
                 ListViewItem item = new ListViewItem(byIdx.ToString());
                 for (int i = 0; i < MainForm.NUM_DATACOLUMN; i++)
                     item.SubItems.Add("");
-                item.SubItems[MainForm.IDX_COLUMN_TYPE].Text = m_TypeCodeStringTable[(Byte)m_byAIChTypeCode[byIdx]];
+                item.SubItems[MainForm.IDX_COLUMN_TYPE].Text = m_TypeCodeStringTable[m_byAIChTypeCode[byIdx]];
                 item.SubItems[MainForm.IDX_COLUMN_VALUE].Text = "*****";
                 item.SubItems[MainForm.IDX_COLUMN_CH_STATUS].Text = "*****";
                 lvChOverview.Items.Add(item);
@@ -891,7 +891,7 @@ namespace WF2KUtility
                     sbuf[4] = 0;
                     sbuf[5] = 6;
                     Data[0] = DP.NetID[0];
-                    Data[1] = (byte)FC;
+                    Data[1] = FC;
                     Data[2] = Convert.ToByte((RefNum >> 8) & 0xff);
                     Data[3] = Convert.ToByte(RefNum & 0xff);
                     Data[4] = Convert.ToByte((Count >> 8) & 0xff);
@@ -936,7 +936,7 @@ namespace WF2KUtility
                     sbuf[4] = 0;
                     sbuf[5] = 6;
                     Data[0] = DP.NetID[0];
-                    Data[1] = (byte)FC;
+                    Data[1] = FC;
                     Data[2] = Convert.ToByte((RefNum >> 8) & 0xff);
                     Data[3] = Convert.ToByte(RefNum & 0xff);
                     Data[4] = Convert.ToByte((Count >> 8) & 0xff);
@@ -1105,8 +1105,7 @@ namespace WF2KUtility
 
         private static bool GetBit(byte b, int bitNumber)
         {
-            bool result = (b & (1 << bitNumber)) == 0 ? false : true;
-            return result;
+            return (b & (1 << bitNumber)) != 0;
         }
 
         private void RefreshAIValue()
@@ -1139,11 +1138,11 @@ namespace WF2KUtility
 
                     //Refresh the enable of type code to adjust the content of channel status
                     if (i < 8)
-                        m_byAIChEnable[i] = GetBit(DP.AI_CH_Enable[1], i) ? true : false;
+                        m_byAIChEnable[i] = GetBit(DP.AI_CH_Enable[1], i);
                     else
-                        m_byAIChEnable[i] = GetBit(DP.AI_CH_Enable[0], (i-8)) ? true : false;
+                        m_byAIChEnable[i] = GetBit(DP.AI_CH_Enable[0], (i-8));
 
-                    i_iADValue[i] = (UInt32)((UInt16)Convert.ToUInt32(AI_Value[i, 0] << 8) + (UInt16)AI_Value[i, 1]);
+                    i_iADValue[i] = Convert.ToUInt32(AI_Value[i, 0] << 8) + AI_Value[i, 1];
 
                     if (TCPSoc.bConnected)
                         szValue[i] = "0x" + String.Format("{0:X}", i_iADValue[i]);
@@ -1185,13 +1184,13 @@ namespace WF2KUtility
 
                     //Refresh the enable of type code to adjust the content of channel status
                     if (i < 8)
-                        m_byAIChEnable[i] = GetBit(DP.AI_CH_Enable[1], i) ? true : false;
+                        m_byAIChEnable[i] = GetBit(DP.AI_CH_Enable[1], i);
                     else
-                        m_byAIChEnable[i] = GetBit(DP.AI_CH_Enable[0], (i-8)) ? true : false;
+                        m_byAIChEnable[i] = GetBit(DP.AI_CH_Enable[0], (i-8));
 
                     Temp[0] = AI_Value[i, 1];
                     Temp[1] = AI_Value[i, 0];
-                    i_fEngADValue[i] = (float)Convert.ToDecimal(PubFun.BAToInt16(Temp, 0) / 10.0f) * (float)PubFun.ADC_ENG_FORMAT_COEF[(int)DP.AI_CH_TypeCode[i]];
+                    i_fEngADValue[i] = (float)Convert.ToDecimal(PubFun.BAToInt16(Temp, 0) / 10.0f) * (float)PubFun.ADC_ENG_FORMAT_COEF[DP.AI_CH_TypeCode[i]];
 
                     if (TCPSoc.bConnected)
                         szValue[i] = i_fEngADValue[i].ToString("0.0000");
@@ -1322,7 +1321,7 @@ namespace WF2KUtility
                 Data[3] = (Byte)(51 + SelectedCH);
                 Data[4] = 0;//No. of Registers
                 Data[5] = 1;
-                Data[6] = (byte)(2);//Byte count
+                Data[6] = 2;//Byte count
                 Data[7] = 0;//Data
                 Data[8] = m_bySupportTypeCode[cbxTypeCode.SelectedIndex];
             }
@@ -1335,8 +1334,8 @@ namespace WF2KUtility
                 Data[3] = 51;
                 Data[4] = 0;//No. of Registers
                 Data[5] = 10;
-                Data[6] = (byte)(10 * 2);//Byte count
-                for (int i = 0; i < 10; i++)
+                Data[6] = 10 * 2;//Byte count
+                for (int i = 0; i < m_byAITotalCh; i++)
                 {
                     Data[7 + i * 2] = 0;
                     Data[8 + i * 2] = m_bySupportTypeCode[cbxTypeCode.SelectedIndex];
@@ -1385,7 +1384,7 @@ namespace WF2KUtility
                             {
                                 szType[SelectedCH] = m_TypeCodeStringTable[m_bySupportTypeCode[cbxTypeCode.SelectedIndex]];
                                 DP.AI_CH_TypeCode[SelectedCH] = m_bySupportTypeCode[cbxTypeCode.SelectedIndex];
-                                m_byAIChTypeCode[SelectedCH] = (Byte)m_bySupportTypeCode[cbxTypeCode.SelectedIndex];
+                                m_byAIChTypeCode[SelectedCH] = m_bySupportTypeCode[cbxTypeCode.SelectedIndex];
                             }
                             else
                             {
@@ -1393,7 +1392,7 @@ namespace WF2KUtility
                                 {
                                     szType[i] = m_TypeCodeStringTable[m_bySupportTypeCode[cbxTypeCode.SelectedIndex]];
                                     DP.AI_CH_TypeCode[i] = m_bySupportTypeCode[cbxTypeCode.SelectedIndex];
-                                    m_byAIChTypeCode[i] = (Byte)m_bySupportTypeCode[cbxTypeCode.SelectedIndex];
+                                    m_byAIChTypeCode[i] = m_bySupportTypeCode[cbxTypeCode.SelectedIndex];
                                 }
                             }
                         }
@@ -1423,7 +1422,7 @@ namespace WF2KUtility
             Data[3] = Convert.ToByte(RefNum & 0xff);//StartAddr
             Data[4] = 0;//No. of Registers
             Data[5] = 1;
-            Data[6] = (byte)(2);//Byte count
+            Data[6] = 2;//Byte count
             Data[7] = Convert.ToByte((Value >> 8) & 0xff);//Data
             Data[8] = Convert.ToByte(Value & 0xff);
             if (!TCPSoc.bConnected)
@@ -1487,7 +1486,7 @@ namespace WF2KUtility
                 Data[3] = (Byte)(64 + SelectedCH);
                 Data[4] = 0;//No. of Registers
                 Data[5] = 1;
-                Data[6] = (byte)(2);//Byte count
+                Data[6] = 2;//Byte count
                 Data[7] = Convert.ToByte((iSetOffsetVal >> 8) & 0xff);//Data
                 Data[8] = Convert.ToByte(iSetOffsetVal & 0xff);
             }
@@ -1500,8 +1499,8 @@ namespace WF2KUtility
                 Data[3] = 64;
                 Data[4] = 0;//No. of Registers
                 Data[5] = 10;
-                Data[6] = (byte)(10 * 2);//Byte count
-                for (int i = 0; i < 10; i++)
+                Data[6] = 10 * 2;//Byte count
+                for (int i = 0; i < m_byAITotalCh; i++)
                 {
                     Data[7 + i * 2] = Convert.ToByte((iSetOffsetVal >> 8) & 0xff);//Data
                     Data[8 + i * 2] = Convert.ToByte(iSetOffsetVal & 0xff);
@@ -1552,7 +1551,7 @@ namespace WF2KUtility
                             }
                             else
                             {
-                                for (int i = 0; i < 10; i++)
+                                for (int i = 0; i < m_byAITotalCh; i++)
                                 {
                                     DP.AI_CH_TC_OFS[i, 0] = Convert.ToByte((iSetOffsetVal >> 8) & 0xff);
                                     DP.AI_CH_TC_OFS[i, 1] = Convert.ToByte(iSetOffsetVal & 0xff);
@@ -1587,7 +1586,7 @@ namespace WF2KUtility
             Data[3] = 62;
             Data[4] = 0;//No. of Registers
             Data[5] = 1;
-            Data[6] = (byte)(2);//Byte count
+            Data[6] = 2;//Byte count
             Data[7] = 0;//Data
             Data[8] = by_CJCEnable;
             if (!TCPSoc.bConnected)
@@ -1654,7 +1653,7 @@ namespace WF2KUtility
             Data[3] = 63;
             Data[4] = 0;//No. of Registers
             Data[5] = 1;
-            Data[6] = (byte)(2);//Byte count
+            Data[6] = 2;//Byte count
             Data[7] = Convert.ToByte((SetCJCOffset >> 8) & 0xff);//Data
             Data[8] = Convert.ToByte(SetCJCOffset & 0xff);
             if (!TCPSoc.bConnected)
@@ -1733,7 +1732,7 @@ namespace WF2KUtility
             Data[3] = 75;
             Data[4] = 0;//No. of Registers
             Data[5] = 3;
-            Data[6] = (byte)(3 * 2);//Byte count
+            Data[6] = 3 * 2;//Byte count
             Data[7] = 0;//Data
             Data[8] = 0;
             Data[9] = 0;
