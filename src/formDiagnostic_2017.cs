@@ -15,7 +15,7 @@ namespace WF2KUtility
         private readonly string[]       DataAreaColumnNames = { "Ch", "Type", "Value", "Ch Status" };    // Name of column of data area
         private bool            bFirstReadPar;
 
-        public formDiagnostic_2017.DataListViewCallback UpdateDataListView;
+        public DataListViewCallback UpdateDataListView;
 
         private byte[]          m_byAIChTypeCode;
         private bool[]          m_byAIChEnable = new bool[m_byAITotalCh];
@@ -213,7 +213,7 @@ namespace WF2KUtility
                     lvi.SubItems.Add("");
                 }
                 // Type
-                lvi.SubItems[MainForm.IDX_COLUMN_TYPE].Text = m_TypeCodeStringTable[(byte)m_byAIChTypeCode[byIndex]]; 
+                lvi.SubItems[MainForm.IDX_COLUMN_TYPE].Text = m_TypeCodeStringTable[m_byAIChTypeCode[byIndex]]; 
                 // Value
                 lvi.SubItems[MainForm.IDX_COLUMN_VALUE].Text = "*****";
                 // Ch Status
@@ -394,22 +394,22 @@ namespace WF2KUtility
 
                     for (byte Lop1 = 0; Lop1 < m_byAITotalCh; Lop1++)
                     {
-                        m_byAIChTypeCode[Lop1] = (byte)DP.AI_CH_TypeCode[Lop1];
+                        m_byAIChTypeCode[Lop1] = DP.AI_CH_TypeCode[Lop1];
                         szType[Lop1] = m_TypeCodeStringTable[DP.AI_CH_TypeCode[Lop1]];
                     }
                     
                     #region Update ListView item
-                    this.UpdateDataListView((int)MainForm.IDX_COLUMN_TYPE, szType);
+                    this.UpdateDataListView(MainForm.IDX_COLUMN_TYPE, szType);
                     #endregion
 
                     #region Refresh the CJC Info.
                     chbxCJCOffsetEnable.Checked = Convert.ToBoolean(DP.AI_CJC_Enable[0]);
-                    numCJCOffset.Value = Convert.ToDecimal(((float)PubFun.BAToInt16(DP.AI_CJC_OFS, 0)) / 10.0f);
+                    numCJCOffset.Value = Convert.ToDecimal(PubFun.BAToInt16(DP.AI_CJC_OFS, 0) / 10.0f);
                     #endregion
 
                     #region Refresh the Device Setting Info.
-                    RefreshFilterRejection((int)DP.AI_ADC_FLT[0]);
-                    RefreshWireDetection((int)DP.AI_BRK_DET[0]);
+                    RefreshFilterRejection(DP.AI_ADC_FLT[0]);
+                    RefreshWireDetection(DP.AI_BRK_DET[0]);
                     #endregion
                 }
                 else
@@ -456,13 +456,13 @@ namespace WF2KUtility
             {
                 if (lvChOverview.Items[Lop1].Selected == true)
                 {
-                    SelectedCH = (byte)Lop1;
-                    SelCh[0] = (int)Lop1;
+                    SelectedCH = Lop1;
+                    SelCh[0] = Lop1;
                     RefreshChSelectString(SelCh);
                     RefreshType(m_byAIChTypeCode[lvChOverview.SelectedIndices[0]]);
                     btmp[0] = DP.AI_CH_TC_OFS[Lop1,1];
                     btmp[1] = DP.AI_CH_TC_OFS[Lop1,0];
-                    RefreshChCJCOffset(((float)PubFun.BAToInt16(btmp,0)) / 10.0f);
+                    RefreshChCJCOffset(PubFun.BAToInt16(btmp,0) / 10.0f);
                     break;
                 }
             }
@@ -516,9 +516,7 @@ namespace WF2KUtility
 
         private static bool GetBit(byte b, int bitNumber)
         {
-            bool tf;
-            tf = ((b & (1 << bitNumber)) != 0);
-            return tf;
+            return ((b & (1 << bitNumber)) != 0);
         }
         #endregion
 
@@ -558,7 +556,7 @@ namespace WF2KUtility
                     }
                     else
                     {
-                        ChStatus[i] = "*****"; ;
+                        ChStatus[i] = "*****";
                     }
                     temp[i] = Convert.ToUInt32((AI_Value[i, 0] << 8) + AI_Value[i, 1]);
                     if (TCPSoc.bConnected)
@@ -579,9 +577,9 @@ namespace WF2KUtility
                         Value[i] = "*****"; 
                 }
                 #region Update the ListView
-                UpdateDataListView((int)MainForm.IDX_COLUMN_TYPE, szTypeTmp);
-                UpdateDataListView((int)MainForm.IDX_COLUMN_VALUE, Value);
-                UpdateDataListView((int)MainForm.IDX_COLUMN_CH_STATUS, ChStatus);
+                UpdateDataListView(MainForm.IDX_COLUMN_TYPE, szTypeTmp);
+                UpdateDataListView(MainForm.IDX_COLUMN_VALUE, Value);
+                UpdateDataListView(MainForm.IDX_COLUMN_CH_STATUS, ChStatus);
                 #endregion
             }
             else
@@ -611,7 +609,7 @@ namespace WF2KUtility
                     }
                     else
                     {
-                        ChStatus[i] = "*****"; ;
+                        ChStatus[i] = "*****";
                     }
 
                     temp4Float[0] = AI_Value[i, 1];
@@ -620,13 +618,13 @@ namespace WF2KUtility
                     if ((DP.AI_CH_TypeCode[i] == (byte)LANNOTRA_TypeCode.CODE_DFCV_20_MA) || (DP.AI_CH_TypeCode[i] == (byte)LANNOTRA_TypeCode.CODE_S_MA_CUR))
                     {
                         if (DP.AI_CH_TypeCode[i] == (byte)LANNOTRA_TypeCode.CODE_DFCV_20_MA)
-                            tempFloat[i] = ((float)(((temp4Float[1] << 8) + temp4Float[0]) / 10.0f)) * (float)PubFun.ADC_ENG_FORMAT_COEF[(int)DP.AI_CH_TypeCode[i]] + 4.0f;
+                            tempFloat[i] = (((temp4Float[1] << 8) + temp4Float[0]) / 10.0f) * (float)PubFun.ADC_ENG_FORMAT_COEF[DP.AI_CH_TypeCode[i]] + 4.0f;
                         else
-                            tempFloat[i] = ((float)(((temp4Float[1] << 8) + temp4Float[0]) / 10.0f)) * (float)PubFun.ADC_ENG_FORMAT_COEF[(int)DP.AI_CH_TypeCode[i]];
+                            tempFloat[i] = (((temp4Float[1] << 8) + temp4Float[0]) / 10.0f) * (float)PubFun.ADC_ENG_FORMAT_COEF[DP.AI_CH_TypeCode[i]];
                     }
                     else
                     {
-                        tempFloat[i] = (float)Convert.ToDecimal(((float)PubFun.BAToInt16(temp4Float, 0)) / 10.0f) * (float)PubFun.ADC_ENG_FORMAT_COEF[(int)DP.AI_CH_TypeCode[i]];
+                        tempFloat[i] = (float)Convert.ToDecimal(PubFun.BAToInt16(temp4Float, 0) / 10.0f) * (float)PubFun.ADC_ENG_FORMAT_COEF[DP.AI_CH_TypeCode[i]];
                     }
                         
 
@@ -646,9 +644,9 @@ namespace WF2KUtility
                         Value[i] = "*****"; 
                 }
                 #region Update the ListView
-                UpdateDataListView((int)MainForm.IDX_COLUMN_TYPE, szTypeTmp);
-                UpdateDataListView((int)MainForm.IDX_COLUMN_VALUE, Value);
-                UpdateDataListView((int)MainForm.IDX_COLUMN_CH_STATUS, ChStatus);
+                UpdateDataListView(MainForm.IDX_COLUMN_TYPE, szTypeTmp);
+                UpdateDataListView(MainForm.IDX_COLUMN_VALUE, Value);
+                UpdateDataListView(MainForm.IDX_COLUMN_CH_STATUS, ChStatus);
                 #endregion
             }
 
@@ -730,7 +728,7 @@ namespace WF2KUtility
             {
                 try
                 {
-                    ThreadUI(string.Format("{0:N}", ((float)((CJC_Value[0] << 8) + CJC_Value[1])) / 10.0f), txtCJCTemp);
+                    ThreadUI(string.Format("{0:N}", ((CJC_Value[0] << 8) + CJC_Value[1]) / 10.0f), txtCJCTemp);
                 }
                 catch(Exception)
                 {
@@ -838,7 +836,7 @@ namespace WF2KUtility
                 {
                     for (int i = 0; i < m_byAITotalCh; i++)
                     {
-                        if (i < (int)(m_byAITotalCh / 2))
+                        if (i < (m_byAITotalCh / 2))
                         {
                             SendBufer[7 + (i * 2)] = 0x00;
                             SendBufer[8 + (i * 2)] = m_bySupportTypeCode[cbxTypeCode.SelectedIndex];
@@ -912,7 +910,7 @@ namespace WF2KUtility
                             }
                             else
                             {
-                                for (int i = 0; i < (int)(m_byAITotalCh / 2); i++)
+                                for (int i = 0; i < (m_byAITotalCh / 2); i++)
                                 {
                                     szType[i] = m_TypeCodeStringTable[m_bySupportTypeCode[cbxTypeCode.SelectedIndex]];
                                     DP.AI_CH_TypeCode[i] = m_bySupportTypeCode[cbxTypeCode.SelectedIndex];
