@@ -260,8 +260,8 @@ namespace WF2KUtility
         //TID(2)/FID(2)/Length(2)/UID(1)/Fun(1)/Ref_No_H(1)/Ref_No_L(1)/Count_No_H(1)/Count_No_L(1)
         private void SendModbusReqCMD(byte FC,byte RefNum,byte Count)
         {
-            byte[]   Payload = new byte[6];
-            byte[]   SendBufer = new byte[8];
+            byte[]   Header = new byte[6];
+            byte[]   Data = new byte[8];
             int Lop1,Lop2;
             Lop1 = 0;
             Lop2 = 0;
@@ -271,20 +271,20 @@ namespace WF2KUtility
             {
                 case 3:
                         #region Read Parameter
-                        Payload[0] = 0x00;//TID
-                        Payload[1] = 0x00;//TID
-                        Payload[2] = 0x00;//FID
-                        Payload[3] = 0x00;//FID
-                        Payload[4] = 0x00;//length
-                        Payload[5] = 0x06;//length
-                        SendBufer[0] = DP.NetID[0];
-                        SendBufer[1] = FC;
-                        SendBufer[2] = Convert.ToByte((RefNum >> 8) & 0xff);
-                        SendBufer[3] = Convert.ToByte(RefNum & 0xff);
-                        SendBufer[4] = Convert.ToByte((Count >> 8) & 0xff);
-                        SendBufer[5] = Convert.ToByte(Count & 0xff);
-                        Array.Copy(Payload,0,TCPSoc.SendBufer,0,6);
-                        Array.Copy(SendBufer,0,TCPSoc.SendBufer,6,6);
+                        Header[0] = 0x00;//TID
+                        Header[1] = 0x00;//TID
+                        Header[2] = 0x00;//FID
+                        Header[3] = 0x00;//FID
+                        Header[4] = 0x00;//length
+                        Header[5] = 0x06;//length
+                        Data[0] = DP.NetID[0];
+                        Data[1] = FC;
+                        Data[2] = Convert.ToByte((RefNum >> 8) & 0xff);
+                        Data[3] = Convert.ToByte(RefNum & 0xff);
+                        Data[4] = Convert.ToByte((Count >> 8) & 0xff);
+                        Data[5] = Convert.ToByte(Count & 0xff);
+                        Array.Copy(Header,0,TCPSoc.SendBufer,0,6);
+                        Array.Copy(Data,0,TCPSoc.SendBufer,6,6);
                         
                         try
                         {
@@ -322,20 +322,20 @@ namespace WF2KUtility
                         break;
                 case 4:
                         #region Read Value
-                        Payload[0] = 0x00;//TID
-                        Payload[1] = 0x00;//TID
-                        Payload[2] = 0x00;//FID
-                        Payload[3] = 0x00;//FID
-                        Payload[4] = 0x00;//length
-                        Payload[5] = 0x06;//length
-                        SendBufer[0] = DP.NetID[0];
-                        SendBufer[1] = FC;
-                        SendBufer[2] = Convert.ToByte((RefNum >> 8) & 0xff);
-                        SendBufer[3] = Convert.ToByte(RefNum & 0xff);
-                        SendBufer[4] = Convert.ToByte((Count >> 8) & 0xff);
-                        SendBufer[5] = Convert.ToByte(Count & 0xff);
-                        Array.Copy(Payload,0,TCPSoc.SendBufer,0,6);
-                        Array.Copy(SendBufer,0,TCPSoc.SendBufer,6,6);
+                        Header[0] = 0x00;//TID
+                        Header[1] = 0x00;//TID
+                        Header[2] = 0x00;//FID
+                        Header[3] = 0x00;//FID
+                        Header[4] = 0x00;//length
+                        Header[5] = 0x06;//length
+                        Data[0] = DP.NetID[0];
+                        Data[1] = FC;
+                        Data[2] = Convert.ToByte((RefNum >> 8) & 0xff);
+                        Data[3] = Convert.ToByte(RefNum & 0xff);
+                        Data[4] = Convert.ToByte((Count >> 8) & 0xff);
+                        Data[5] = Convert.ToByte(Count & 0xff);
+                        Array.Copy(Header,0,TCPSoc.SendBufer,0,6);
+                        Array.Copy(Data,0,TCPSoc.SendBufer,6,6);
                         
                         try
                         {
@@ -756,8 +756,8 @@ namespace WF2KUtility
         private void btnSetType_Click(object sender, EventArgs e)
         {
             byte    Length = 0;
-            byte[]  SendBufer = new byte[255];
-            byte[]  Payload = new byte[8];
+            byte[]  Data = new byte[255];
+            byte[]  Header = new byte[8];
             ushort  uResult = 0;
             
             #region Stop the Input Module's Infomation
@@ -767,22 +767,22 @@ namespace WF2KUtility
             #endregion
 
             #region Payload Clear
-            Array.Clear(SendBufer,0,255);
+            Array.Clear(Data,0,255);
             #endregion
             
             if (IschbxSetAll == false)
             {
                 Length = 9;
 
-                SendBufer[0] = DP.NetID[0];
-                SendBufer[1] = 0x10;
-                SendBufer[2] = 0x00;
-                SendBufer[3] = (byte)(0x33 + SelectedCH);
-                SendBufer[4] = 0x00;
-                SendBufer[5] = 0x01;
-                SendBufer[6] = 0x02;
-                SendBufer[7] = 0x00;
-                SendBufer[8] = m_bySupportTypeCode[cbxTypeCode.SelectedIndex];
+                Data[0] = DP.NetID[0];
+                Data[1] = 0x10;
+                Data[2] = 0x00;
+                Data[3] = (byte)(0x33 + SelectedCH);
+                Data[4] = 0x00;
+                Data[5] = 0x01;
+                Data[6] = 0x02;
+                Data[7] = 0x00;
+                Data[8] = m_bySupportTypeCode[cbxTypeCode.SelectedIndex];
 
                 if (AI_Select_Type == 0x01)
                 {
@@ -808,13 +808,13 @@ namespace WF2KUtility
             {
                 Length = 39;
 
-                SendBufer[0] = DP.NetID[0];
-                SendBufer[1] = 0x10;
-                SendBufer[2] = 0x00;
-                SendBufer[3] = 0x33;
-                SendBufer[4] = 0x00;
-                SendBufer[5] = 16;
-                SendBufer[6] = 32;
+                Data[0] = DP.NetID[0];
+                Data[1] = 0x10;
+                Data[2] = 0x00;
+                Data[3] = 0x33;
+                Data[4] = 0x00;
+                Data[5] = 16;
+                Data[6] = 32;
 
                 if (AI_Select_Type == 0x01)
                 {
@@ -828,8 +828,8 @@ namespace WF2KUtility
                     }
                     for (int i = 0; i < m_byAITotalCh; i++)
                     {
-                        SendBufer[7+(i*2)] = 0x00;
-                        SendBufer[8+(i*2)] = m_bySupportTypeCode[cbxTypeCode.SelectedIndex];
+                        Data[7+(i*2)] = 0x00;
+                        Data[8+(i*2)] = m_bySupportTypeCode[cbxTypeCode.SelectedIndex];
                     }
                 }
                 else
@@ -838,13 +838,13 @@ namespace WF2KUtility
                     {
                         if (i < (m_byAITotalCh / 2))
                         {
-                            SendBufer[7 + (i * 2)] = 0x00;
-                            SendBufer[8 + (i * 2)] = m_bySupportTypeCode[cbxTypeCode.SelectedIndex];
+                            Data[7 + (i * 2)] = 0x00;
+                            Data[8 + (i * 2)] = m_bySupportTypeCode[cbxTypeCode.SelectedIndex];
                         }
                         else
                         {
-                            SendBufer[7 + (i * 2)] = 0x00;
-                            SendBufer[8 + (i * 2)] = DP.AI_CH_TypeCode[i];
+                            Data[7 + (i * 2)] = 0x00;
+                            Data[8 + (i * 2)] = DP.AI_CH_TypeCode[i];
                         }
                     }
                 }
@@ -856,14 +856,14 @@ namespace WF2KUtility
             }
             else
             {
-                Payload[0] = 0x00;//transaction
-                Payload[1] = 0x00;//transaction
-                Payload[2] = 0x00;//free
-                Payload[3] = 0x00;//free
-                Payload[4] = 0x00;//length
-                Payload[5] = Length;//length
-                System.Array.Copy(Payload, 0, TCPSoc.SendBufer, 0, 6);
-                System.Array.Copy(SendBufer, 0, TCPSoc.SendBufer, 6, Length);
+                Header[0] = 0x00;//transaction
+                Header[1] = 0x00;//transaction
+                Header[2] = 0x00;//free
+                Header[3] = 0x00;//free
+                Header[4] = 0x00;//length
+                Header[5] = Length;//length
+                System.Array.Copy(Header, 0, TCPSoc.SendBufer, 0, 6);
+                System.Array.Copy(Data, 0, TCPSoc.SendBufer, 6, Length);
 
                 try
                 {
@@ -941,37 +941,37 @@ namespace WF2KUtility
         private void SendConfirmCMD(byte RefNum,ushort Value)
         {
             byte      Length = 0;
-            byte[]   SendBufer = new byte[255];
-            byte[]    Payload = new byte[8];
+            byte[]   Data = new byte[255];
+            byte[]    Header = new byte[8];
             ushort      uResult = 0;
           
             #region Payload Clear
-            Array.Clear(SendBufer, 0, 255);
+            Array.Clear(Data, 0, 255);
             #endregion
             Length = 9;
-            SendBufer[0] = DP.NetID[0];
-            SendBufer[1] = 0x10;
-            SendBufer[2] = Convert.ToByte((RefNum >> 8) & 0xff);
-            SendBufer[3] = Convert.ToByte(RefNum & 0xff);  
-            SendBufer[4] = 0x00;
-            SendBufer[5] = 0x01;
-            SendBufer[6] = 0x02;
-            SendBufer[7] = Convert.ToByte((Value >> 8) & 0xff);
-            SendBufer[8] = Convert.ToByte(Value & 0xff); 
+            Data[0] = DP.NetID[0];
+            Data[1] = 0x10;
+            Data[2] = Convert.ToByte((RefNum >> 8) & 0xff);
+            Data[3] = Convert.ToByte(RefNum & 0xff);  
+            Data[4] = 0x00;
+            Data[5] = 0x01;
+            Data[6] = 0x02;
+            Data[7] = Convert.ToByte((Value >> 8) & 0xff);
+            Data[8] = Convert.ToByte(Value & 0xff); 
             
             if (!TCPSoc.bConnected)
             {
                 PutMeesageToLog("Wi-Fi Disconnected !"); return;
             }
 
-            Payload[0] = 0x00;//transaction
-            Payload[1] = 0x00;//transaction
-            Payload[2] = 0x00;//free
-            Payload[3] = 0x00;//free
-            Payload[4] = 0x00;//length
-            Payload[5] = Length;//length
-            System.Array.Copy(Payload, 0, TCPSoc.SendBufer, 0, 6);
-            System.Array.Copy(SendBufer, 0, TCPSoc.SendBufer, 6, Length);
+            Header[0] = 0x00;//transaction
+            Header[1] = 0x00;//transaction
+            Header[2] = 0x00;//free
+            Header[3] = 0x00;//free
+            Header[4] = 0x00;//length
+            Header[5] = Length;//length
+            System.Array.Copy(Header, 0, TCPSoc.SendBufer, 0, 6);
+            System.Array.Copy(Data, 0, TCPSoc.SendBufer, 6, Length);
 
             try
             {
@@ -1009,8 +1009,8 @@ namespace WF2KUtility
         private void btnSetChCJCOffset_Click(object sender, EventArgs e)
         {
             byte    Length = 0;
-            byte[]  SendBufer = new byte[255];
-            byte[]  Payload = new byte[8];
+            byte[]  Data = new byte[255];
+            byte[]  Header = new byte[8];
             ushort  uResult = 0;
             int     iCJCOffset = Convert.ToInt32(Convert.ToSingle(numChCJCOffset.Value) * 10.0f);
 
@@ -1021,38 +1021,38 @@ namespace WF2KUtility
             #endregion
 
             #region Payload Clear
-            Array.Clear(SendBufer, 0, 255);
+            Array.Clear(Data, 0, 255);
             #endregion
 
             if (IschbxSetAll == false)
             {
                 Length = 9;
-                SendBufer[0] = DP.NetID[0];
-                SendBufer[1] = 0x10;
-                SendBufer[2] = 0x00;
-                SendBufer[3] = (byte)(0x40 + SelectedCH);
-                SendBufer[4] = 0x00;
-                SendBufer[5] = 0x01;
-                SendBufer[6] = 0x02;
-                SendBufer[7] = Convert.ToByte((iCJCOffset >> 8) & 0xff);
-                SendBufer[8] = Convert.ToByte(iCJCOffset & 0xff); 
+                Data[0] = DP.NetID[0];
+                Data[1] = 0x10;
+                Data[2] = 0x00;
+                Data[3] = (byte)(0x40 + SelectedCH);
+                Data[4] = 0x00;
+                Data[5] = 0x01;
+                Data[6] = 0x02;
+                Data[7] = Convert.ToByte((iCJCOffset >> 8) & 0xff);
+                Data[8] = Convert.ToByte(iCJCOffset & 0xff); 
             }
             else
             {
                 Length = 27;
-                SendBufer[0] = DP.NetID[0];
-                SendBufer[1] = 0x10;
-                SendBufer[2] = 0x00;
-                SendBufer[3] = 0x40;
-                SendBufer[4] = 0x00;
-                SendBufer[5] = 10;
-                SendBufer[6] = 20;
+                Data[0] = DP.NetID[0];
+                Data[1] = 0x10;
+                Data[2] = 0x00;
+                Data[3] = 0x40;
+                Data[4] = 0x00;
+                Data[5] = 10;
+                Data[6] = 20;
 
                 for (int i = 0; i < 10; i++)
                 {
 
-                    SendBufer[7 + (i * 2)] = Convert.ToByte((iCJCOffset >> 8) & 0xff);
-                    SendBufer[8 + (i * 2)] = Convert.ToByte(iCJCOffset & 0xff);
+                    Data[7 + (i * 2)] = Convert.ToByte((iCJCOffset >> 8) & 0xff);
+                    Data[8 + (i * 2)] = Convert.ToByte(iCJCOffset & 0xff);
                 }
             }
 
@@ -1062,14 +1062,14 @@ namespace WF2KUtility
             }
             else
             {
-                Payload[0] = 0x00;//transaction
-                Payload[1] = 0x00;//transaction
-                Payload[2] = 0x00;//free
-                Payload[3] = 0x00;//free
-                Payload[4] = 0x00;//length
-                Payload[5] = Length;//length
-                System.Array.Copy(Payload, 0, TCPSoc.SendBufer, 0, 6);
-                System.Array.Copy(SendBufer, 0, TCPSoc.SendBufer, 6, Length);
+                Header[0] = 0x00;//transaction
+                Header[1] = 0x00;//transaction
+                Header[2] = 0x00;//free
+                Header[3] = 0x00;//free
+                Header[4] = 0x00;//length
+                Header[5] = Length;//length
+                System.Array.Copy(Header, 0, TCPSoc.SendBufer, 0, 6);
+                System.Array.Copy(Data, 0, TCPSoc.SendBufer, 6, Length);
 
                 try
                 {
@@ -1129,8 +1129,8 @@ namespace WF2KUtility
         private void SetCJCEnable(byte by_CJCEnable)
         {
             byte    Length = 0;
-            byte[]  SendBufer = new byte[255];
-            byte[]  Payload = new byte[8];
+            byte[]  Data = new byte[255];
+            byte[]  Header = new byte[8];
             ushort  uResult = 0;
 
             #region Stop the Input Module's Infomation
@@ -1140,19 +1140,19 @@ namespace WF2KUtility
 
 
             #region Payload Clear
-            Array.Clear(SendBufer, 0, 255);
+            Array.Clear(Data, 0, 255);
             #endregion
 
             Length = 9;
-            SendBufer[0] = DP.NetID[0];
-            SendBufer[1] = 0x10;
-            SendBufer[2] = 0x00;
-            SendBufer[3] = 0x3E;
-            SendBufer[4] = 0x00;
-            SendBufer[5] = 0x01;
-            SendBufer[6] = 0x02;
-            SendBufer[7] = 0x00;
-            SendBufer[8] = by_CJCEnable;
+            Data[0] = DP.NetID[0];
+            Data[1] = 0x10;
+            Data[2] = 0x00;
+            Data[3] = 0x3E;
+            Data[4] = 0x00;
+            Data[5] = 0x01;
+            Data[6] = 0x02;
+            Data[7] = 0x00;
+            Data[8] = by_CJCEnable;
 
             if (!TCPSoc.bConnected)
             {
@@ -1160,14 +1160,14 @@ namespace WF2KUtility
             }
             else
             {
-                Payload[0] = 0x00;//transaction
-                Payload[1] = 0x00;//transaction
-                Payload[2] = 0x00;//free
-                Payload[3] = 0x00;//free
-                Payload[4] = 0x00;//length
-                Payload[5] = Length;//length
-                System.Array.Copy(Payload, 0, TCPSoc.SendBufer, 0, 6);
-                System.Array.Copy(SendBufer, 0, TCPSoc.SendBufer, 6, Length);
+                Header[0] = 0x00;//transaction
+                Header[1] = 0x00;//transaction
+                Header[2] = 0x00;//free
+                Header[3] = 0x00;//free
+                Header[4] = 0x00;//length
+                Header[5] = Length;//length
+                System.Array.Copy(Header, 0, TCPSoc.SendBufer, 0, 6);
+                System.Array.Copy(Data, 0, TCPSoc.SendBufer, 6, Length);
 
                 try
                 {
@@ -1212,8 +1212,8 @@ namespace WF2KUtility
         private void SetCJCOffset(int SetCJCOffset)
         {
             byte    Length = 0;
-            byte[]  SendBufer = new byte[255];
-            byte[]  Payload = new byte[8];
+            byte[]  Data = new byte[255];
+            byte[]  Header = new byte[8];
             ushort   uResult = 0;
 
             #region Stop the Input Module's Infomation
@@ -1222,19 +1222,19 @@ namespace WF2KUtility
             #endregion
 
             #region Payload Clear
-            Array.Clear(SendBufer, 0, 255);
+            Array.Clear(Data, 0, 255);
             #endregion
 
             Length = 9;
-            SendBufer[0] = DP.NetID[0];
-            SendBufer[1] = 0x10;
-            SendBufer[2] = 0x00;
-            SendBufer[3] = 0x3F;
-            SendBufer[4] = 0x00;
-            SendBufer[5] = 0x01;
-            SendBufer[6] = 0x02;
-            SendBufer[7] = Convert.ToByte((SetCJCOffset >> 8) & 0xff);
-            SendBufer[8] = Convert.ToByte(SetCJCOffset & 0xff);
+            Data[0] = DP.NetID[0];
+            Data[1] = 0x10;
+            Data[2] = 0x00;
+            Data[3] = 0x3F;
+            Data[4] = 0x00;
+            Data[5] = 0x01;
+            Data[6] = 0x02;
+            Data[7] = Convert.ToByte((SetCJCOffset >> 8) & 0xff);
+            Data[8] = Convert.ToByte(SetCJCOffset & 0xff);
 
 
             if (!TCPSoc.bConnected)
@@ -1243,14 +1243,14 @@ namespace WF2KUtility
             }
             else
             {
-                Payload[0] = 0x00;//transaction
-                Payload[1] = 0x00;//transaction
-                Payload[2] = 0x00;//free
-                Payload[3] = 0x00;//free
-                Payload[4] = 0x00;//length
-                Payload[5] = Length;//length
-                System.Array.Copy(Payload, 0, TCPSoc.SendBufer, 0, 6);
-                System.Array.Copy(SendBufer, 0, TCPSoc.SendBufer, 6, Length);
+                Header[0] = 0x00;//transaction
+                Header[1] = 0x00;//transaction
+                Header[2] = 0x00;//free
+                Header[3] = 0x00;//free
+                Header[4] = 0x00;//length
+                Header[5] = Length;//length
+                System.Array.Copy(Header, 0, TCPSoc.SendBufer, 0, 6);
+                System.Array.Copy(Data, 0, TCPSoc.SendBufer, 6, Length);
 
                 try
                 {
@@ -1306,8 +1306,8 @@ namespace WF2KUtility
         private void btnSetDeviceSetting_Click(object sender, EventArgs e)
         {
             byte    Length = 0;
-            byte[]  SendBufer = new byte[255];
-            byte[]  Payload = new byte[8];
+            byte[]  Data = new byte[255];
+            byte[]  Header = new byte[8];
             ushort  uResult = 0;
 
             #region Stop the Input Module's Infomation
@@ -1316,23 +1316,23 @@ namespace WF2KUtility
             #endregion
 
             #region Payload Clear
-            Array.Clear(SendBufer, 0, 255);
+            Array.Clear(Data, 0, 255);
             #endregion
 
             Length = 13;
-            SendBufer[0] = DP.NetID[0];
-            SendBufer[1] = 0x10;
-            SendBufer[2] = 0x00;
-            SendBufer[3] = 0x4B;
-            SendBufer[4] = 0x00;
-            SendBufer[5] = 0x03;
-            SendBufer[6] = 0x06;
-            SendBufer[7] = 0x00;
-            SendBufer[8] = 0x00;
-            SendBufer[9] = 0x00;
-            SendBufer[10] = Convert.ToByte(cbxFilterRejection.SelectedIndex);
-            SendBufer[11] = 0x00;
-            SendBufer[12] = Convert.ToByte(cbxWireDetection.SelectedIndex);
+            Data[0] = DP.NetID[0];
+            Data[1] = 0x10;
+            Data[2] = 0x00;
+            Data[3] = 0x4B;
+            Data[4] = 0x00;
+            Data[5] = 0x03;
+            Data[6] = 0x06;
+            Data[7] = 0x00;
+            Data[8] = 0x00;
+            Data[9] = 0x00;
+            Data[10] = Convert.ToByte(cbxFilterRejection.SelectedIndex);
+            Data[11] = 0x00;
+            Data[12] = Convert.ToByte(cbxWireDetection.SelectedIndex);
 
             if (!TCPSoc.bConnected)
             {
@@ -1340,14 +1340,14 @@ namespace WF2KUtility
             }
             else
             {
-                Payload[0] = 0x00;//transaction
-                Payload[1] = 0x00;//transaction
-                Payload[2] = 0x00;//free
-                Payload[3] = 0x00;//free
-                Payload[4] = 0x00;//length
-                Payload[5] = Length;//length
-                System.Array.Copy(Payload, 0, TCPSoc.SendBufer, 0, 6);
-                System.Array.Copy(SendBufer, 0, TCPSoc.SendBufer, 6, Length);
+                Header[0] = 0x00;//transaction
+                Header[1] = 0x00;//transaction
+                Header[2] = 0x00;//free
+                Header[3] = 0x00;//free
+                Header[4] = 0x00;//length
+                Header[5] = Length;//length
+                System.Array.Copy(Header, 0, TCPSoc.SendBufer, 0, 6);
+                System.Array.Copy(Data, 0, TCPSoc.SendBufer, 6, Length);
 
                 try
                 {
@@ -1452,8 +1452,8 @@ namespace WF2KUtility
         private void btnGetRSSI_Click(object sender, EventArgs e)
         {
             byte    Length = 0;
-            byte[]  SendBufer = new byte[255];
-            byte[]  Payload = new byte[8];
+            byte[]  Data = new byte[255];
+            byte[]  Header = new byte[8];
             ushort   uResult = 0;
 
             #region Stop the Input Module's Infomation
@@ -1462,16 +1462,16 @@ namespace WF2KUtility
             #endregion
 
             #region Payload Clear
-            Array.Clear(SendBufer, 0, 255);
+            Array.Clear(Data, 0, 255);
             #endregion
 
             Length = 6;
-            SendBufer[0] = DP.NetID[0];
-            SendBufer[1] = 0x03;
-            SendBufer[2] = 0x00;
-            SendBufer[3] = 0xF6;
-            SendBufer[4] = 0x00;
-            SendBufer[5] = 0x01;
+            Data[0] = DP.NetID[0];
+            Data[1] = 0x03;
+            Data[2] = 0x00;
+            Data[3] = 0xF6;
+            Data[4] = 0x00;
+            Data[5] = 0x01;
 
             if (!TCPSoc.bConnected)
             {
@@ -1479,14 +1479,14 @@ namespace WF2KUtility
             }
             else
             {
-                Payload[0] = 0x00;//transaction
-                Payload[1] = 0x00;//transaction
-                Payload[2] = 0x00;//free
-                Payload[3] = 0x00;//free
-                Payload[4] = 0x00;//length
-                Payload[5] = Length;//length
-                System.Array.Copy(Payload, 0, TCPSoc.SendBufer, 0, 6);
-                System.Array.Copy(SendBufer, 0, TCPSoc.SendBufer, 6, Length);
+                Header[0] = 0x00;//transaction
+                Header[1] = 0x00;//transaction
+                Header[2] = 0x00;//free
+                Header[3] = 0x00;//free
+                Header[4] = 0x00;//length
+                Header[5] = Length;//length
+                System.Array.Copy(Header, 0, TCPSoc.SendBufer, 0, 6);
+                System.Array.Copy(Data, 0, TCPSoc.SendBufer, 6, Length);
 
                 try
                 {

@@ -876,7 +876,7 @@ namespace WF2KUtility
 
         private void SendModbusReqCMD(byte FC, byte RefNum, byte Count)
         {
-            byte[] sbuf = new byte[6];
+            byte[] Header = new byte[6];
             byte[] Data = new byte[8];
             int i = 0;
             int dP = 0;
@@ -884,19 +884,19 @@ namespace WF2KUtility
             switch (FC)
             {
                 case 3:
-                    sbuf[0] = 0;
-                    sbuf[1] = 0;
-                    sbuf[2] = 0;
-                    sbuf[3] = 0;
-                    sbuf[4] = 0;
-                    sbuf[5] = 6;
+                    Header[0] = 0;
+                    Header[1] = 0;
+                    Header[2] = 0;
+                    Header[3] = 0;
+                    Header[4] = 0;
+                    Header[5] = 6;
                     Data[0] = DP.NetID[0];
                     Data[1] = FC;
                     Data[2] = Convert.ToByte((RefNum >> 8) & 0xff);
                     Data[3] = Convert.ToByte(RefNum & 0xff);
                     Data[4] = Convert.ToByte((Count >> 8) & 0xff);
                     Data[5] = Convert.ToByte(Count & 0xff);
-                    Array.Copy(sbuf, 0, TCPSoc.SendBufer, 0, 6);
+                    Array.Copy(Header, 0, TCPSoc.SendBufer, 0, 6);
                     Array.Copy(Data, 0, TCPSoc.SendBufer, 6, 6);
                     try
                     {
@@ -929,19 +929,19 @@ namespace WF2KUtility
                     catch { bFirstReadPar = false; }
                     break;
                 case 4:
-                    sbuf[0] = 0;
-                    sbuf[1] = 0;
-                    sbuf[2] = 0;
-                    sbuf[3] = 0;
-                    sbuf[4] = 0;
-                    sbuf[5] = 6;
+                    Header[0] = 0;
+                    Header[1] = 0;
+                    Header[2] = 0;
+                    Header[3] = 0;
+                    Header[4] = 0;
+                    Header[5] = 6;
                     Data[0] = DP.NetID[0];
                     Data[1] = FC;
                     Data[2] = Convert.ToByte((RefNum >> 8) & 0xff);
                     Data[3] = Convert.ToByte(RefNum & 0xff);
                     Data[4] = Convert.ToByte((Count >> 8) & 0xff);
                     Data[5] = Convert.ToByte(Count & 0xff);
-                    Array.Copy(sbuf, 0, TCPSoc.SendBufer, 0, 6);
+                    Array.Copy(Header, 0, TCPSoc.SendBufer, 0, 6);
                     Array.Copy(Data, 0, TCPSoc.SendBufer, 6, 6);
                     try
                     {
@@ -1307,7 +1307,7 @@ namespace WF2KUtility
         {
             byte TxLength = 0;
             byte[] Data = new byte[255];
-            byte[] sbuf = new byte[8];
+            byte[] Header = new byte[8];
             UInt16 res = 0;
             timerReqCmd.Stop();
             timerReqCmd.Enabled = false;
@@ -1348,13 +1348,13 @@ namespace WF2KUtility
             }
             else
             {
-                sbuf[0] = 0x00;//Unit ID Hi
-                sbuf[1] = 0x00;//Unit ID Lo
-                sbuf[2] = 0;
-                sbuf[3] = 0;
-                sbuf[4] = 0;
-                sbuf[5] = TxLength;
-                Array.Copy(sbuf, 0, TCPSoc.SendBufer, 0, 6);
+                Header[0] = 0x00;//Unit ID Hi
+                Header[1] = 0x00;//Unit ID Lo
+                Header[2] = 0;
+                Header[3] = 0;
+                Header[4] = 0;
+                Header[5] = TxLength;
+                Array.Copy(Header, 0, TCPSoc.SendBufer, 0, 6);
                 Array.Copy(Data, 0, TCPSoc.SendBufer, 6, TxLength);
 
                 try
@@ -1412,7 +1412,7 @@ namespace WF2KUtility
         {
             byte TxLength = 0;
             byte[] Data = new byte[255];
-            byte[] sbuf = new byte[8];
+            byte[] Header = new byte[8];
             UInt16 res = 0;
             Array.Clear(Data, 0, 255);
             TxLength = 9;
@@ -1430,13 +1430,13 @@ namespace WF2KUtility
                 PutMeesageToLog("Wi-Fi Disconnected !");
                 return;
             }
-            sbuf[0] = 0x00;//Unit ID Hi
-            sbuf[1] = 0x00;//Unit ID Lo
-            sbuf[2] = 0;
-            sbuf[3] = 0;
-            sbuf[4] = 0;
-            sbuf[5] = TxLength;
-            Array.Copy(sbuf, 0, TCPSoc.SendBufer, 0, 6);
+            Header[0] = 0x00;//Unit ID Hi
+            Header[1] = 0x00;//Unit ID Lo
+            Header[2] = 0;
+            Header[3] = 0;
+            Header[4] = 0;
+            Header[5] = TxLength;
+            Array.Copy(Header, 0, TCPSoc.SendBufer, 0, 6);
             Array.Copy(Data, 0, TCPSoc.SendBufer, 6, TxLength);
             try
             {
@@ -1471,7 +1471,7 @@ namespace WF2KUtility
         {
             byte TxLength = 0;
             byte[] Data = new byte[255];
-            byte[] sbuf = new byte[8];
+            byte[] Header = new byte[8];
             UInt16 res = 0;
             int iSetOffsetVal = Convert.ToInt32(Convert.ToSingle(numChCJCOffset.Value) * 10);
             timerReqCmd.Stop();
@@ -1512,13 +1512,13 @@ namespace WF2KUtility
             }
             else
             {
-                sbuf[0] = 0x00;//Unit ID Hi
-                sbuf[1] = 0x00;//Unit ID Lo
-                sbuf[2] = 0;
-                sbuf[3] = 0;
-                sbuf[4] = 0;
-                sbuf[5] = TxLength;
-                Array.Copy(sbuf, 0, TCPSoc.SendBufer, 0, 6);
+                Header[0] = 0x00;//Unit ID Hi
+                Header[1] = 0x00;//Unit ID Lo
+                Header[2] = 0;
+                Header[3] = 0;
+                Header[4] = 0;
+                Header[5] = TxLength;
+                Array.Copy(Header, 0, TCPSoc.SendBufer, 0, 6);
                 Array.Copy(Data, 0, TCPSoc.SendBufer, 6, TxLength);
 
                 try
@@ -1574,7 +1574,7 @@ namespace WF2KUtility
         {
             byte TxLength = 0;
             byte[] Data = new byte[255];
-            byte[] sbuf = new byte[8];
+            byte[] Header = new byte[8];
             UInt16 res = 0;
             timerReqCmd.Stop();
             timerReqCmd.Enabled = false;
@@ -1595,13 +1595,13 @@ namespace WF2KUtility
             }
             else
             {
-                sbuf[0] = 0x00;//Unit ID Hi
-                sbuf[1] = 0x00;//Unit ID Lo
-                sbuf[2] = 0;
-                sbuf[3] = 0;
-                sbuf[4] = 0;
-                sbuf[5] = TxLength;
-                Array.Copy(sbuf, 0, TCPSoc.SendBufer, 0, 6);
+                Header[0] = 0x00;//Unit ID Hi
+                Header[1] = 0x00;//Unit ID Lo
+                Header[2] = 0;
+                Header[3] = 0;
+                Header[4] = 0;
+                Header[5] = TxLength;
+                Array.Copy(Header, 0, TCPSoc.SendBufer, 0, 6);
                 Array.Copy(Data, 0, TCPSoc.SendBufer, 6, TxLength);
 
                 try
@@ -1641,7 +1641,7 @@ namespace WF2KUtility
         {
             byte TxLength = 0;
             byte[] Data = new byte[255];
-            byte[] sbuf = new byte[8];
+            byte[] Header = new byte[8];
             UInt16 res = 0;
             timerReqCmd.Stop();
             timerReqCmd.Enabled = false;
@@ -1662,13 +1662,13 @@ namespace WF2KUtility
             }
             else
             {
-                sbuf[0] = 0x00;//Unit ID Hi
-                sbuf[1] = 0x00;//Unit ID Lo
-                sbuf[2] = 0;
-                sbuf[3] = 0;
-                sbuf[4] = 0;
-                sbuf[5] = TxLength;
-                Array.Copy(sbuf, 0, TCPSoc.SendBufer, 0, 6);
+                Header[0] = 0x00;//Unit ID Hi
+                Header[1] = 0x00;//Unit ID Lo
+                Header[2] = 0;
+                Header[3] = 0;
+                Header[4] = 0;
+                Header[5] = TxLength;
+                Array.Copy(Header, 0, TCPSoc.SendBufer, 0, 6);
                 Array.Copy(Data, 0, TCPSoc.SendBufer, 6, TxLength);
 
                 try
@@ -1720,7 +1720,7 @@ namespace WF2KUtility
         {
             byte TxLength = 0;
             byte[] Data = new byte[255];
-            byte[] sbuf = new byte[8];
+            byte[] Header = new byte[8];
             UInt16 res = 0;
             timerReqCmd.Stop();
             timerReqCmd.Enabled = false;
@@ -1745,13 +1745,13 @@ namespace WF2KUtility
             }
             else
             {
-                sbuf[0] = 0x00;//Unit ID Hi
-                sbuf[1] = 0x00;//Unit ID Lo
-                sbuf[2] = 0;
-                sbuf[3] = 0;
-                sbuf[4] = 0;
-                sbuf[5] = TxLength;
-                Array.Copy(sbuf, 0, TCPSoc.SendBufer, 0, 6);
+                Header[0] = 0x00;//Unit ID Hi
+                Header[1] = 0x00;//Unit ID Lo
+                Header[2] = 0;
+                Header[3] = 0;
+                Header[4] = 0;
+                Header[5] = TxLength;
+                Array.Copy(Header, 0, TCPSoc.SendBufer, 0, 6);
                 Array.Copy(Data, 0, TCPSoc.SendBufer, 6, TxLength);
 
                 try
@@ -1855,7 +1855,7 @@ namespace WF2KUtility
         {
             byte TxLength = 0;
             byte[] Data = new byte[255];
-            byte[] sbuf = new byte[8];
+            byte[] Header = new byte[8];
             UInt16 res = 0;
             timerReqCmd.Stop();
             timerReqCmd.Enabled = false;
@@ -1873,13 +1873,13 @@ namespace WF2KUtility
             }
             else
             {
-                sbuf[0] = 0x00;//Unit ID Hi
-                sbuf[1] = 0x00;//Unit ID Lo
-                sbuf[2] = 0;
-                sbuf[3] = 0;
-                sbuf[4] = 0;
-                sbuf[5] = TxLength;
-                Array.Copy(sbuf, 0, TCPSoc.SendBufer, 0, 6);
+                Header[0] = 0x00;//Unit ID Hi
+                Header[1] = 0x00;//Unit ID Lo
+                Header[2] = 0;
+                Header[3] = 0;
+                Header[4] = 0;
+                Header[5] = TxLength;
+                Array.Copy(Header, 0, TCPSoc.SendBufer, 0, 6);
                 Array.Copy(Data, 0, TCPSoc.SendBufer, 6, TxLength);
                 try
                 {
