@@ -782,7 +782,7 @@ namespace WF2KUtility
             {
                 RSSI[idx] = new PictureBox();
                 RSSI[idx].Image = imgLEDList.Images[(int)ImgList.LED_Black];
-                RSSI[idx].Location = new Point(0 + 146 + 30 * idx, 45);
+                RSSI[idx].Location = new Point(146 + 30 * idx, 45);
                 RSSI[idx].Size = new Size(24, 24);
                 RSSI[idx].Tag = idx;
                 RSSI[idx].BringToFront();
@@ -798,7 +798,7 @@ namespace WF2KUtility
             for (byIdx = 0; byIdx < byCount; byIdx++)
             {
                 if (byIdx <= 6)
-                    byValue[byIdx] = Convert.ToByte(byIdx);
+                    byValue[byIdx] = byIdx;
                 if ((byIdx >= 7) && (byIdx <= 8))
                     byValue[byIdx] = Convert.ToByte(byIdx + 1);
                 if (byIdx >= 9)
