@@ -1736,9 +1736,9 @@ namespace WF2KUtility
             Data[7] = 0;//Data
             Data[8] = 0;
             Data[9] = 0;
-            Data[10] = Convert.ToByte(cbxFilterRejection.SelectedIndex);
+            Data[10] = cbxFilterRejection.SelectedIndex < 0 ? DP.AI_ADC_FLT[0] : Convert.ToByte(cbxFilterRejection.SelectedIndex);
             Data[11] = 0;
-            Data[12] = Convert.ToByte(cbxWireDetection.SelectedIndex);
+            Data[12] = cbxWireDetection.SelectedIndex < 0 ? DP.AI_BRK_DET[0] : Convert.ToByte(cbxWireDetection.SelectedIndex);
             if (!TCPSoc.bConnected)
             {
                 PutMeesageToLog("Wi-Fi Disconnected !");
@@ -1778,8 +1778,8 @@ namespace WF2KUtility
                         else
                         {
                             DP.AI_MOD_FMT[0] = 0;
-                            DP.AI_ADC_FLT[0] = Convert.ToByte(cbxFilterRejection.SelectedIndex);
-                            DP.AI_BRK_DET[0] = Convert.ToByte(cbxWireDetection.SelectedIndex);
+                            DP.AI_ADC_FLT[0] = Data[10];
+                            DP.AI_BRK_DET[0] = Data[12];
                         }
                     }
                     catch

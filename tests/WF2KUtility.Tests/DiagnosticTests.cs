@@ -116,8 +116,12 @@ namespace WF2KUtility.Tests
         {
             With(new[] { "WF-2019@127.0.0.1" }, (main, s) =>
             {
+                lock (s.Modules[0]) s.Modules[0].Holding[76] = 2;       // a filter rejection the form does not offer
                 Ui.Diagnostic<formDiagnostic_2019>(main, "127.0.0.1", form =>
                 {
+                    Assert.Equal("", Ui.Get<ComboBox>(form, "cbxFilterRejection").Text);
+                    Ui.Click(form, "btnSetDeviceSetting_Click");
+                    Assert.Equal(new ushort[] { 0, 2, 0 }, Ui.Registers(s.Modules[0], 75, 3));
                     Ui.Get<ComboBox>(form, "cbxFilterRejection").SelectedIndex = 1;
                     Ui.Get<ComboBox>(form, "cbxWireDetection").SelectedIndex = 1;
                     Ui.Click(form, "btnSetDeviceSetting_Click");
@@ -218,25 +222,32 @@ namespace WF2KUtility.Tests
         [Fact]
         public void WF2017SetsCJCOffsetsAndDeviceSettingAndReadsRssi()
         {
-            WF2017((form, module) =>
+            With(new[] { "WF-2019@127.0.0.1", "WF-2017@127.0.0.2" }, (main, s) =>
             {
-                Ui.SelectChannel(form, 5);
-                Ui.Get<NumericUpDown>(form, "numChCJCOffset").Value = -0.5m;
-                Ui.Click(form, "btnSetChCJCOffset_Click");
-                Assert.Equal(unchecked((ushort)-5), Ui.Registers(module, 69, 1)[0]);
-                Ui.Get<NumericUpDown>(form, "numCJCOffset").Value = 3m;
-                Ui.Click(form, "btnSetCJCOffset_Click");
-                Assert.Equal(new ushort[] { 0, 30 }, Ui.Registers(module, 62, 2));
-                Ui.Get<ComboBox>(form, "cbxFilterRejection").SelectedIndex = 1;
-                Ui.Click(form, "btnSetDeviceSetting_Click");
-                Assert.Equal(new ushort[] { 0, 1, 0 }, Ui.Registers(module, 75, 3));
-                lock (module) module.Holding[246] = 70;
-                Ui.Click(form, "btnGetRSSI_Click");
-                Assert.Equal("70", Ui.Get<TextBox>(form, "txtRSSI").Text);
-                Assert.Equal(Color.Red.ToArgb(), ((Bitmap)form.RSSI[2].Image).GetPixel(12, 12).ToArgb());
-                Assert.Equal(Color.Black.ToArgb(), ((Bitmap)form.RSSI[1].Image).GetPixel(12, 12).ToArgb());
-                Ui.Click(form, "LogClr_Click");
-                Assert.Equal("", Ui.Log(form));
+                Module module = s.Modules[1];
+                lock (module) module.Holding[76] = 2;                   // a filter rejection the form does not offer
+                Ui.Diagnostic<formDiagnostic_2017>(main, "127.0.0.2", form =>
+                {
+                    Ui.SelectChannel(form, 5);
+                    Ui.Get<NumericUpDown>(form, "numChCJCOffset").Value = -0.5m;
+                    Ui.Click(form, "btnSetChCJCOffset_Click");
+                    Assert.Equal(unchecked((ushort)-5), Ui.Registers(module, 69, 1)[0]);
+                    Ui.Get<NumericUpDown>(form, "numCJCOffset").Value = 3m;
+                    Ui.Click(form, "btnSetCJCOffset_Click");
+                    Assert.Equal(new ushort[] { 0, 30 }, Ui.Registers(module, 62, 2));
+                    Ui.Click(form, "btnSetDeviceSetting_Click");
+                    Assert.Equal(new ushort[] { 0, 2, 0 }, Ui.Registers(module, 75, 3));
+                    Ui.Get<ComboBox>(form, "cbxFilterRejection").SelectedIndex = 1;
+                    Ui.Click(form, "btnSetDeviceSetting_Click");
+                    Assert.Equal(new ushort[] { 0, 1, 0 }, Ui.Registers(module, 75, 3));
+                    lock (module) module.Holding[246] = 70;
+                    Ui.Click(form, "btnGetRSSI_Click");
+                    Assert.Equal("70", Ui.Get<TextBox>(form, "txtRSSI").Text);
+                    Assert.Equal(Color.Red.ToArgb(), ((Bitmap)form.RSSI[2].Image).GetPixel(12, 12).ToArgb());
+                    Assert.Equal(Color.Black.ToArgb(), ((Bitmap)form.RSSI[1].Image).GetPixel(12, 12).ToArgb());
+                    Ui.Click(form, "LogClr_Click");
+                    Assert.Equal("", Ui.Log(form));
+                });
             });
         }
     }
