@@ -691,6 +691,7 @@ namespace WF2KUtility
             Diagnostic_NetworkConfig = new NetworkConfig(_ipAddress,DP,TCPSoc);
             Diagnostic_NetworkConfig.Text = "WF-2017 NetworkConfig ("+ _ipAddress + ")";
             Diagnostic_NetworkConfig.ShowDialog();
+            Diagnostic_NetworkConfig.Dispose();
             #endregion
 
             #region Start the Input Module's Infomation

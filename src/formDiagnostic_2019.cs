@@ -1249,6 +1249,7 @@ namespace WF2KUtility
             Diagnostic_NetworkConfig = new NetworkConfig(_ipAddress, DP, TCPSoc);
             Diagnostic_NetworkConfig.Text = "WF-2019 NetworkConfig" + " (" + _ipAddress + ")";
             Diagnostic_NetworkConfig.ShowDialog();
+            Diagnostic_NetworkConfig.Dispose();
             timerReqCmd.Start();
             timerReqCmd.Enabled = true;
             timerRefreshAIValue.Enabled = true;

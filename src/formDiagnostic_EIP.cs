@@ -142,6 +142,7 @@ namespace WF2KUtility
             Update update = new Update();
             update.mMainForm = mMainForm;
             update.ShowDialog();
+            update.Dispose();
         }
 
         private void PutMeesageToLog(string i_szLog)

@@ -90,6 +90,8 @@ namespace WF2KUtility.Tests
                 Ui.Get<NumericUpDown>(form, "numCJCOffset").Value = -2m;
                 Ui.Click(form, "btnSetCJCOffset_Click");
                 Assert.Equal(new ushort[] { 0, unchecked((ushort)-20) }, Ui.Registers(module, 62, 2));
+                NetworkConfig config = null;
+                Ui.Modal<NetworkConfig>(() => { Ui.Click(form, "btnConfig_Click"); Assert.True(config.IsDisposed); }, c => config = c);
             });
         }
 

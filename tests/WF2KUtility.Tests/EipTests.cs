@@ -142,10 +142,12 @@ namespace WF2KUtility.Tests
             string firmware = Path.GetTempFileName() + ".dat";
             File.WriteAllBytes(firmware, new byte[300]);
             File.Delete(log);
+            Update shown = null;
             using (Ui.Modules())
                 Diagnostic(main => new formDiagnostic_2051("127.0.0.4"), form =>
-                    Ui.Modal<Update>(() => Ui.Click(form, "btnDownload_Click"), update =>
+                    Ui.Modal<Update>(() => { Ui.Click(form, "btnDownload_Click"); Assert.True(shown.IsDisposed); }, update =>
                     {
+                        shown = update;
                         Assert.Equal("Please select the firmware file location.", Ui.Message(() => Ui.Click(update, "btProgram_Click")));
                         Assert.Equal("04", Ui.Get<TextBox>(update, "tbMAC5").Text);
                         Ui.Get<TextBox>(update, "tbFileDialog").Text = firmware;

@@ -56,8 +56,10 @@ namespace WF2KUtility.Tests
                     MainForm main = Ui.Main();
                     Ui.Diagnostic<formDiagnostic_2017>(main, "127.0.0.2", diagnostic =>
                     {
-                        Ui.Modal<NetworkConfig>(() => Ui.Click(diagnostic, "btnConfig_Click"), form =>
+                        NetworkConfig shown = null;
+                        Ui.Modal<NetworkConfig>(() => { Ui.Click(diagnostic, "btnConfig_Click"); Assert.True(shown.IsDisposed); }, form =>
                         {
+                            shown = form;
                             Assert.Equal("WF-2017 NetworkConfig (127.0.0.2)", form.Text);
                             Assert.Equal("127.0.0.2", Ui.Get<TextBox>(form, "txtIP").Text);
                             Ui.Get<NumericUpDown>(form, "numWLCH").Value = 11;
