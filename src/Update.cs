@@ -177,10 +177,10 @@ namespace WF2KUtility
 
         private void tbIP0_Validated(object sender, EventArgs e)
         {
-            if (tbIP0.Text.Length > 0)
+            if (Int32.TryParse(tbIP0.Text, System.Globalization.NumberStyles.Number, null, out int value))
             {
                 //입력값이 255를 넘지 못하도록 하기.
-                if (Int32.Parse(tbIP0.Text, System.Globalization.NumberStyles.Number) > 255)
+                if (value > 255)
                     tbIP0.Text = "255";
             }
             else
@@ -189,10 +189,10 @@ namespace WF2KUtility
 
         private void tbIP1_Validated(object sender, EventArgs e)
         {
-            if (tbIP1.Text.Length > 0)
+            if (Int32.TryParse(tbIP1.Text, System.Globalization.NumberStyles.Number, null, out int value))
             {
                 //입력값이 255를 넘지 못하도록 하기.
-                if (Int32.Parse(tbIP1.Text, System.Globalization.NumberStyles.Number) > 255)
+                if (value > 255)
                     tbIP1.Text = "255";
             }
             else
@@ -201,10 +201,10 @@ namespace WF2KUtility
 
         private void tbIP2_Validated(object sender, EventArgs e)
         {
-            if (tbIP2.Text.Length > 0)
+            if (Int32.TryParse(tbIP2.Text, System.Globalization.NumberStyles.Number, null, out int value))
             {
                 //입력값이 255를 넘지 못하도록 하기.
-                if (Int32.Parse(tbIP2.Text, System.Globalization.NumberStyles.Number) > 255)
+                if (value > 255)
                     tbIP2.Text = "255";
             }
             else
@@ -213,10 +213,10 @@ namespace WF2KUtility
 
         private void tbIP3_Validated(object sender, EventArgs e)
         {
-            if (tbIP3.Text.Length > 0)
+            if (Int32.TryParse(tbIP3.Text, System.Globalization.NumberStyles.Number, null, out int value))
             {
                 //입력값이 255를 넘지 못하도록 하기.
-                if (Int32.Parse(tbIP3.Text, System.Globalization.NumberStyles.Number) > 255)
+                if (value > 255)
                     tbIP3.Text = "255";
             }
             else
@@ -305,10 +305,10 @@ namespace WF2KUtility
 
         private void tbMAC0_Validated(object sender, EventArgs e)
         {
-            if (tbMAC0.Text.Length > 0)
+            if (Int32.TryParse(tbMAC0.Text, System.Globalization.NumberStyles.HexNumber, null, out int value))
             {
                 //입력값이 255를 넘지 못하도록 하기.
-                if (Int32.Parse(tbMAC0.Text, System.Globalization.NumberStyles.HexNumber) > 255)
+                if (value > 255)
                     tbMAC0.Text = "FF";
             }
             else
@@ -318,10 +318,10 @@ namespace WF2KUtility
 
         private void tbMAC1_Validated(object sender, EventArgs e)
         {
-            if (tbMAC1.Text.Length > 0)
+            if (Int32.TryParse(tbMAC1.Text, System.Globalization.NumberStyles.HexNumber, null, out int value))
             {
                 //입력값이 255를 넘지 못하도록 하기.
-                if (Int32.Parse(tbMAC1.Text, System.Globalization.NumberStyles.HexNumber) > 255)
+                if (value > 255)
                     tbMAC1.Text = "FF";
             }
             else
@@ -331,10 +331,10 @@ namespace WF2KUtility
 
         private void tbMAC2_Validated(object sender, EventArgs e)
         {
-            if (tbMAC2.Text.Length > 0)
+            if (Int32.TryParse(tbMAC2.Text, System.Globalization.NumberStyles.HexNumber, null, out int value))
             {
                 //입력값이 255를 넘지 못하도록 하기.
-                if (Int32.Parse(tbMAC2.Text, System.Globalization.NumberStyles.HexNumber) > 255)
+                if (value > 255)
                     tbMAC2.Text = "FF";
             }
             else
@@ -344,10 +344,10 @@ namespace WF2KUtility
 
         private void tbMAC3_Validated(object sender, EventArgs e)
         {
-            if (tbMAC3.Text.Length > 0)
+            if (Int32.TryParse(tbMAC3.Text, System.Globalization.NumberStyles.HexNumber, null, out int value))
             {
                 //입력값이 255를 넘지 못하도록 하기.
-                if (Int32.Parse(tbMAC3.Text, System.Globalization.NumberStyles.HexNumber) > 255)
+                if (value > 255)
                     tbMAC3.Text = "FF";
             }
             else
@@ -357,10 +357,10 @@ namespace WF2KUtility
 
         private void tbMAC4_Validated(object sender, EventArgs e)
         {
-            if (tbMAC4.Text.Length > 0)
+            if (Int32.TryParse(tbMAC4.Text, System.Globalization.NumberStyles.HexNumber, null, out int value))
             {
                 //입력값이 255를 넘지 못하도록 하기.
-                if (Int32.Parse(tbMAC4.Text, System.Globalization.NumberStyles.HexNumber) > 255)
+                if (value > 255)
                     tbMAC4.Text = "FF";
             }
             else
@@ -370,10 +370,10 @@ namespace WF2KUtility
 
         private void tbMAC5_Validated(object sender, EventArgs e)
         {
-            if (tbMAC5.Text.Length > 0)
+            if (Int32.TryParse(tbMAC5.Text, System.Globalization.NumberStyles.HexNumber, null, out int value))
             {
                 //입력값이 255를 넘지 못하도록 하기.
-                if (Int32.Parse(tbMAC5.Text, System.Globalization.NumberStyles.HexNumber) > 255)
+                if (value > 255)
                     tbMAC5.Text = "FF";
             }
             else

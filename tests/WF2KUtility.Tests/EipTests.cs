@@ -156,6 +156,18 @@ namespace WF2KUtility.Tests
                     }));
             Thread.Sleep(200);
             Assert.Equal("would download 300 bytes of " + firmware + " to 192.168.255.1 (MAC 1C.95.5D.01.00.04)", File.ReadAllText(log).Trim());
+            Ui.Run(() =>
+            {
+                using (Update update = new Update())    // text pasted into a box, which the key filter does not see
+                {
+                    Ui.Get<TextBox>(update, "tbIP3").Text = "1x";
+                    Ui.Click(update, "tbIP3_Validated");
+                    Assert.Equal("0", Ui.Get<TextBox>(update, "tbIP3").Text);
+                    Ui.Get<TextBox>(update, "tbMAC5").Text = "zz";
+                    Ui.Click(update, "tbMAC5_Validated");
+                    Assert.Equal("00", Ui.Get<TextBox>(update, "tbMAC5").Text);
+                }
+            });
         }
     }
 }
