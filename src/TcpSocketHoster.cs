@@ -219,6 +219,7 @@ namespace WF2KUtility
             {
                 MessageBox.Show(ex.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
             }
+            tcpSocket.Close();
             return result;
         }
     }

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Net.Sockets;
 using System.Threading;
 using System.Windows.Forms;
 using WFModuleStandIn;
@@ -94,6 +95,7 @@ namespace WF2KUtility.Tests
                     Assert.Contains("Set Configure Data OK", Ui.Log(form));
                     Ui.Click(form, "btnReboot_Click");
                     Assert.Contains("Reboot OK", Ui.Log(form));
+                    Assert.Throws<ObjectDisposedException>(() => Ui.Get<Socket>(form.mMainForm.mTcpSocketHoster, "tcpSocket").Available);
                 });
                 Assert.Equal(new byte[] { 127, 0, 0, 1 }, module.ConfigureData.Skip(22).Take(4));
                 Assert.Equal(0xA5, module.ConfigureData[35]);
