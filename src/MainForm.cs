@@ -187,7 +187,7 @@ namespace WF2KUtility
                              SSIDList.Items.Add(tmpSSID[j] + " / " + tmpSECU[j] + " / " + tmpRSSI[j]);
                              
                          }
-                         SSIDList.SelectedIndex = 0;      
+                         if (SSIDNum > 0) SSIDList.SelectedIndex = 0;      
                          mDataTable.Rows.Add(new Object[]
                                                 { 
                                                     tmpSSID[0],tmpSSID[1]     
@@ -458,6 +458,7 @@ namespace WF2KUtility
                     strbuf = strMsg;
                     bstrarr = strbuf.Split(new string[] { "SSID=" }, StringSplitOptions.RemoveEmptyEntries);
                     bstrarr = bstrarr[1].Split(new string[] { ";" }, StringSplitOptions.RemoveEmptyEntries);
+                    Array.Clear(tmpSSID, 0, tmpSSID.Length);
                     for (j = 0; j < SSIDNum; j++)
                         tmpSSID[j] = bstrarr[j];
 

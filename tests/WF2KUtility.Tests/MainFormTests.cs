@@ -1,7 +1,10 @@
 using System;
 using System.Linq;
+using System.Net.Sockets;
 using System.Reflection;
+using System.Text;
 using System.Windows.Forms;
+using WFModuleStandIn;
 using Xunit;
 
 namespace WF2KUtility.Tests
@@ -62,7 +65,7 @@ namespace WF2KUtility.Tests
         [Fact]
         public void GetSSIDFillsTheComboWithTheNetworksTheModulesSee()
         {
-            using (Ui.Modules("WF-2019@127.0.0.1", "--networks", "Plant/WPA2/30,Office/OPEN/61"))
+            using (StandIn modules = Ui.Modules("WF-2019@127.0.0.1", "--networks", "Plant/WPA2/30,Office/OPEN/61"))
                 Ui.Run(() =>
                 {
                     MainForm main = Ui.Main();
@@ -71,6 +74,14 @@ namespace WF2KUtility.Tests
                     Assert.True(Ui.WaitFor(() => ssid.Items.Count > 0));
                     Assert.Equal(new object[] { "Plant / WPA2 / 30", "Office / OPEN / 61" }, ssid.Items.Cast<object>());
                     Assert.Equal("Office", Ui.Get<DataGridView>(main, "dgvDeviceList").Rows[0].Cells[1].Value);
+                    modules.Dispose();
+                    Ui.Click(main, "button1_Click");
+                    byte[] none = Encoding.ASCII.GetBytes("LANNOTRA7188E,60,SSIDNum=0;SSID=;RSSI=;SECU=;");
+                    using (UdpClient module = new UdpClient())
+                        module.Send(none, none.Length, "127.0.0.1", 54321);
+                    Assert.True(Ui.WaitFor(() => !Ui.Get<Timer>(main, "tmSearch").Enabled));
+                    Assert.Empty(ssid.Items);
+                    Assert.Equal(DBNull.Value, Ui.Get<DataGridView>(main, "dgvDeviceList").Rows[0].Cells[1].Value);
                     main.Close();
                 });
         }
